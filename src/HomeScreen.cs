@@ -18,6 +18,15 @@ public class HomeScreen : MonoBehaviour
 	/// </summary>
 	private IEnumerator Start()
 	{
+		// First launch: only the first character is unlocked; the tutorial plays until it is won.
+		if (!PlayerPrefsX.GetBool(GameKey.kprefFirstTime, false))
+		{
+			PlayerPrefsX.SetBool(GameKey.kprefFirstTime, true);
+			bool[] unlockStatus = new bool[System.Enum.GetValues(typeof(CharacterName)).Length];
+			unlockStatus[0] = true;
+			PlayerPrefsX.SetBoolArray(GameKey.kprefUnlockStatus, unlockStatus);
+		}
+		GameKey.isHelpPlayable = !PlayerPrefsX.GetBool(GameKey.kprefFirstTimeHelp, false);
 		async = SceneManager.LoadSceneAsync("Game");
 		yield return async;
 	}

@@ -1,12 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum PathSqareType
-{
-    Edged,
-    Intersected,
-}
-
 [System.Serializable]
 public class RangeX
 {

@@ -33,13 +33,12 @@ public class ScreenshotNow : MonoBehaviour {
         // need to use reference image get perfect lines
 
         Vector2 temp = rectT.transform.position; // coords
-        // The rect is treated as centred on its transform position in screen pixels. Only startX
-        // is used by ReadPixels.
+        // The rect is treated as centred on its transform position in screen pixels.
         float startX = temp.x - (rectT.rect.width/2);
         float startY = temp.y - (rectT.rect.height/2);
         Texture2D tex = new Texture2D(width, height, TextureFormat.RGB24, false);
 
-        tex.ReadPixels(new Rect(startX, temp.y, width, height), 0, 0);
+        tex.ReadPixels(new Rect(startX, startY, width, height), 0, 0);
         tex.Apply();
 
         byte[] bytes = tex.EncodeToPNG();

@@ -107,7 +107,7 @@ public enum UIButtonName
 	legalnote,
 	legalnoteHide,
 	giftopen,
-	giftclose, playnext
+	giftclose, playnext, moregame
 }
 
 [System.Serializable]

@@ -1,0 +1,82 @@
+using UnityEngine;
+using DG.Tweening;
+
+/// <summary>
+/// Menu side of the game scene: the open menu for back, double-click guard, the gift UI and the
+/// menu cubes shown with the win screen.
+/// </summary>
+public class ButtonController : MonoBehaviour
+{
+    public static ButtonController Instance = null;
+
+    [HideInInspector] public string currentOpenMeneForBack = "";
+
+    public GameObject giftUI;
+    public GameObject[] menuCubes;
+
+    Vector3[] menuCubeScales;
+    GameObject shownMenuCube;
+
+    UIButtonName lastButton = UIButtonName.none;
+    float lastClickTime = float.MinValue;
+
+    void Awake()
+    {
+        if (Instance == null)
+            Instance = this;
+        else
+            Destroy(this);
+
+        menuCubeScales = new Vector3[menuCubes.Length];
+        for (int i = 0; i < menuCubes.Length; i++)
+        {
+            menuCubeScales[i] = menuCubes[i].transform.localScale;
+        }
+    }
+
+    /// <summary>
+    /// True when the same button is pressed again within the given seconds of its last press.
+    /// </summary>
+    public bool IsDoubleClick(UIButtonName buttonName, float seconds)
+    {
+        float now = Time.unscaledTime;
+        bool isDoubleClick = buttonName == lastButton && now - lastClickTime < seconds;
+        lastButton = buttonName;
+        lastClickTime = now;
+        return isDoubleClick;
+    }
+
+    public void HideGiftUI()
+    {
+        giftUI.SetActive(false);
+    }
+
+    public void ShowMenuCube(string cubeName)
+    {
+        for (int i = 0; i < menuCubes.Length; i++)
+        {
+            if (menuCubes[i].name == cubeName)
+            {
+                menuCubes[i].transform.localScale = menuCubeScales[i];
+                menuCubes[i].SetActive(true);
+                shownMenuCube = menuCubes[i];
+            }
+        }
+    }
+
+    /// <summary>
+    /// Shrinks the shown menu cube to nothing over the given seconds, turns it off, then runs the
+    /// callback.
+    /// </summary>
+    public void HideWinCube(float seconds, System.Action callback)
+    {
+        GameObject cube = shownMenuCube;
+        shownMenuCube = null;
+        cube.transform.DOScale(0f, seconds).OnComplete(() =>
+        {
+            cube.SetActive(false);
+            if (callback != null)
+                callback();
+        });
+    }
+}
