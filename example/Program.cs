@@ -1,16 +1,145 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Object = UnityEngine.Object;
 
 /// <summary>
 /// The start: plays the engine host's part. It registers the scenes, loads the home screen, runs
-/// frames and delivers what a player does, and prints what happens.
+/// frames, delivers what a player does (a button's tap calls the method its OnClick is wired to;
+/// taps and swipes go through Input) and prints what happens.
 /// </summary>
 public static class Program
 {
+    public static readonly Vector2 ScreenCentre = new Vector2(207, 448);
+
     public static void Main()
     {
         Scenes.Register();
         SceneManager.LoadScene(Scenes.Home);
-        Host.Step();
+        Run(2f);
+        Say("tap: play");
+        Object.FindObjectOfType<HomeScreenAnimation>().PlayTheGame();
+        RunUntil(() => Host.ActiveScene == Scenes.Game, 20);
+        if (GameKey.isHelpPlayable)
+        {
+            PlayTutorial();
+            Say("tap: next (the help win's play button)");
+            TutorialNext();
+            RunUntil(() => Host.ActiveScene == Scenes.Game, 20);
+        }
+        PlayLevel();
+        Run(2f);
+        Say(Host.Errors.Count == 0 ? "done" : "done, with " + Host.Errors.Count + " script errors");
+    }
+
+    /// <summary>Answers each tutorial prompt: a tap for the dot and the diamond, the swipe it shows.</summary>
+    public static bool PlayTutorial()
+    {
+        return RunUntil(() =>
+        {
+            var help = HelpBoolean.instance;
+            string prompt = Prompt();
+            if (prompt == "tap for the dot" || prompt == "tap for the diamond") { Tap(); Run(1f); }
+            else if (prompt == "swipe right") { SwipeDownLeft(); Run(1f); }
+            else if (prompt == "swipe left") { SwipeDownRight(); Run(1f); }
+            return GameObject.Find("HelpWin") != null;
+        }, 90);
+    }
+
+    /// <summary>The tutorial prompt on screen, once it is fully shown.</summary>
+    public static string Prompt()
+    {
+        var help = HelpBoolean.instance;
+        float Fill(Transform t) => t.GetComponent<UnityEngine.UI.Image>().fillAmount;
+        return Fill(help.rubby_Img_Line) >= 1 ? "tap for the dot"
+            : Fill(help.diamond_Img_line) >= 1 ? "tap for the diamond"
+            : help.rightHand_Img.gameObject.activeSelf ? "swipe right"
+            : help.leftHand_Img.gameObject.activeSelf ? "swipe left" : "none";
+    }
+
+    /// <summary>The level: a swipe now and then, until the player falls and the game is over.</summary>
+    public static bool PlayLevel()
+    {
+        float next = Time.unscaledTime + 5f;
+        return RunUntil(() =>
+        {
+            if (Time.unscaledTime > next) { SwipeDownLeft(); next = Time.unscaledTime + 2.5f; }
+            return GameOver.Instance.IsGameOver();
+        }, 120);
+    }
+
+    /// <summary>The help win's play button: the tutorial is over and the level loads.</summary>
+    public static void TutorialNext()
+    {
+        HelpBoolean.instance.IsHelpPlayOver();
+        SceneTransmit.instnace.SetFadeOut(Scenes.Loading);
+    }
+
+    public static void Tap() { Say("tap"); Host.Tap(ScreenCentre); }
+    public static void SwipeDownLeft() { Say("swipe: down-left"); Host.Swipe(ScreenCentre, ScreenCentre + new Vector2(-120, -120)); }
+    public static void SwipeDownRight() { Say("swipe: down-right"); Host.Swipe(ScreenCentre, ScreenCentre + new Vector2(120, -120)); }
+
+    public static void Say(string text) => Host.Log.WriteLine($"[{Time.unscaledTime,6:F2}s] {text}");
+
+    public static void Run(float seconds) => RunUntil(() => false, seconds);
+
+    /// <summary>Runs frames until the condition holds, printing what changes on the way.</summary>
+    public static bool RunUntil(Func<bool> done, float maxSeconds)
+    {
+        for (float t = 0; t < maxSeconds; t += Host.FrameTime)
+        {
+            if (done()) return true;
+            Host.Step();
+            Narrate();
+        }
+        return done();
+    }
+
+    static readonly Dictionary<string, string> seen = new Dictionary<string, string>();
+
+    static void Narrate()
+    {
+        foreach (var (what, value) in Watch())
+        {
+            if (seen.TryGetValue(what, out var old) && old == value) continue;
+            seen[what] = value;
+            if (value != null) Say(what + ": " + value);
+        }
+    }
+
+    static IEnumerable<(string, string)> Watch()
+    {
+        yield return ("scene", Host.ActiveScene.ToString());
+        var sound = SoundManager.Instance;
+        if (sound != null)
+        {
+            var fx = new[] { sound.audioSourceFX1, sound.audioSourceFX2, sound.audioSourceFX3, sound.audioSourceFX4, sound.audioSourceJump };
+            yield return ("sound", string.Join(", ", fx.Where(s => s.isPlaying).Select(s => s.clip.name)));
+            var music = new[] { sound.audioSourceBackgroundMusic1, sound.audioSourceBackgroundMusic2 }.FirstOrDefault(s => s.isPlaying);
+            yield return ("music", music?.clip.name ?? "none");
+        }
+        if (Host.ActiveScene != Scenes.Game) yield break;
+        if (GameKey.isHelpPlayable && HelpBoolean.instance != null)
+        {
+            var help = HelpBoolean.instance;
+            yield return ("tutorial player on", help.helpController.transform.parent?.name);
+            yield return ("prompt", Prompt());
+            yield return ("diamonds", help.textDiamond.text);
+        }
+        else if (PlayerController.Instance != null)
+        {
+            var player = PlayerController.Instance;
+            yield return ("level", player.levelText.text);
+            yield return ("squares", (PathSwapner.Instance.lSqaurePathArray.Count + PathSwapner.Instance.lIntersectedSqaurePathArray.Count - 1).ToString());
+            yield return ("pickups", Object.FindObjectsOfType<DiamondCollision>().GroupBy(d => d.name.Replace("(Clone)", ""))
+                .Select(g => g.Count() + " " + g.Key).DefaultIfEmpty("none").Aggregate((a, b) => a + ", " + b));
+            yield return ("game started", player.IsGameStarted().ToString());
+            yield return ("player on", player.currentPathCube?.name);
+            yield return ("falling", (!TouchController.Instance.enableTouchAtFalling).ToString());
+            yield return ("game over", GameOver.Instance.IsGameOver().ToString());
+        }
+        yield return ("menu cube", string.Join(", ", new[] { "Win", "HelpWin" }.Where(n => GameObject.Find(n) != null)));
     }
 }

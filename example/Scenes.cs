@@ -206,7 +206,7 @@ public static class Scenes
         var renderers = Characters(player.transform);
         Add<RandomShake>(player);
         var feet = Obj("Feet", player.transform, new Vector3(0, -0.5f, 0));
-        Box(feet, new Vector3(0.2f, 0.6f, 0.2f), true);
+        Box(feet, new Vector3(0.6f, 3f, 0.6f), true);
         Add<SecondaryGameover>(feet);
         var playerController = Add<PlayerController>(player, p =>
         {
@@ -440,9 +440,7 @@ public static class Scenes
             cubes[i] = cube;
             pos += (i >= 4 && i < 7 ? Vector3.back : Vector3.right) * CubeScale.x;
         }
-        level.SetActive(false);
-
-        var player = Obj("HelpPlayer", null, start + new Vector3(0, 0.871f * CubeScale.y, 0));
+        var player = Obj("HelpPlayer", level.transform, start + new Vector3(0, 0.871f * CubeScale.y, 0));
         player.layer = PlayerLayer;
         Box(player, new Vector3(0.6f, 0.6f, 0.6f), true);
         var renderers = Characters(player.transform);
@@ -452,6 +450,7 @@ public static class Scenes
         {
             h.cubes = cubes; h.helpWin = win; h.camera_Parent = cameraParent; h.allRenderers = renderers;
         });
+        level.SetActive(false);
 
         Transform HelpImage(string name, bool withLine)
         {
@@ -466,6 +465,7 @@ public static class Scenes
             b.right_Img = b.imageHelpLevel[0]; b.right_Img_Line = b.right_Img.GetChild(0);
             b.left_Img = b.imageHelpLevel[1]; b.left_Img_Line = b.left_Img.GetChild(0);
             b.rightHand_Img = HelpImage("RightHand", false); b.leftHand_Img = HelpImage("LeftHand", false);
+            b.rightHand_Img.gameObject.SetActive(false); b.leftHand_Img.gameObject.SetActive(false);
             b.rightHandMove_Img = HelpImage("RightHandMove", false); b.leftHandMove_Img = HelpImage("LeftHandMove", false);
             b.rubby_Img = HelpImage("RubbyHelp", false); b.rubby_Img_Line = HelpImage("RubbyHelpLine", false);
             b.diamond_Img = HelpImage("DiamondHelp", false); b.diamond_Img_line = HelpImage("DiamondHelpLine", false);

@@ -88,6 +88,7 @@ namespace UnityEngine
             Host.Register(this);
         }
 
+        public static GameObject Find(string name) => Host.liveObjects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         public bool activeSelf => activeSelfFlag;
         public bool activeInHierarchy => activeSelfFlag && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         public bool CompareTag(string t) => tag == t;

@@ -204,11 +204,12 @@ namespace UnityEngine
 				Send("OnTriggerEnter", a, b);
 		}
 
+		// Destroyed or inactive objects run no scripts, so only the other side hears of it.
 		static void Send(string message, Collider a, Collider b)
 		{
-			if (a != null)
+			if (a != null && a.gameObject.activeInHierarchy)
 				a.gameObject.SendMessage(message, b);
-			if (b != null)
+			if (b != null && b.gameObject.activeInHierarchy)
 				b.gameObject.SendMessage(message, a);
 		}
 
