@@ -18,7 +18,7 @@ public static class Program
     {
         Scenes.Register();
         SceneManager.LoadScene(Scenes.Home);
-        Run(2f);
+        Run(2.5f);
         Say("tap: play");
         Object.FindObjectOfType<HomeScreenAnimation>().PlayTheGame();
         RunUntil(() => Host.ActiveScene == Scenes.Game, 20);

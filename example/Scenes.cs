@@ -107,7 +107,7 @@ public static class Scenes
     static void Transmit(bool onStart)
     {
         var go = Obj("SceneTransmit", null, null, true);
-        UiImage("Hud", go.transform).color = Color.black;
+        UiImage("Hud", go.transform).color = new Color(0, 0, 0, 0);
         Add<SceneTransmit>(go, s => { s.isEnabled = true; s.onStart = onStart; });
     }
 
@@ -161,7 +161,7 @@ public static class Scenes
             p.giftCubeColour = Color.magenta;
             p.movableCubeColor = new Color(0.3f, 0.6f, 1f);
             p.staticCubeColor = new Color(0.9f, 0.9f, 0.9f);
-            p.movableCubeColorPlayerName = Color.white;
+            p.movableCubeColorPlayerName = Color.yellow;
             p.staticCubeColorPlayerName = Color.gray;
         });
 
@@ -179,8 +179,10 @@ public static class Scenes
 
         // Win popup: its children show, hide and stop with their tweeners; the menu cubes beside it.
         var popup = (RectTransform)Obj("WinPopUp", canvas.transform, null, true).transform;
+        var panel = Obj("Panel", popup, null, true);
+        panel.transform.localScale = Vector3.zero;
         foreach (var group in new[] { TweenGroup.Show, TweenGroup.Hide, TweenGroup.Stop })
-            Add<IPTweener>(Obj("Panel" + group, popup, null, true), t =>
+            Add<IPTweener>(panel, t =>
             {
                 t.animationType = AnimationType.Scale; t.tweenGroup = group; t.duration = 0.3f; t.ease = DG.Tweening.Ease.OutBack;
                 t.from = group == TweenGroup.Show ? Vector3.zero : Vector3.one;
@@ -206,7 +208,7 @@ public static class Scenes
         var renderers = Characters(player.transform);
         Add<RandomShake>(player);
         var feet = Obj("Feet", player.transform, new Vector3(0, -0.5f, 0));
-        Box(feet, new Vector3(0.6f, 3f, 0.6f), true);
+        Box(feet, new Vector3(0.6f, 4f, 0.6f), true);
         Add<SecondaryGameover>(feet);
         var playerController = Add<PlayerController>(player, p =>
         {
@@ -371,17 +373,18 @@ public static class Scenes
         enemy.rayCastPos_1 = Probe("Probe1", 0.2f);
         enemy.rayCastPos_2 = Probe("Probe2", -0.2f);
         var end = Obj("CubeEnd", go.transform, new Vector3(0, -0.6f, 0));
-        Box(end, new Vector3(0.1f, 1.5f, 0.1f), true);
+        Box(end, new Vector3(0.5f, 1.5f, 0.1f), true);
         Add<EnemyGameover>(end, e => e.enemyController = enemy);
         var detect = Obj("PlayerDetection", go.transform);
         Box(detect, new Vector3(0.8f, 0.8f, 0.8f), true);
         Add<EnemyPlayerDetection>(detect, d => d.enemyController = enemy);
         for (int i = 0; i < 10; i++)
         {
+            // The model waits inside the cube and rises out of it when shown.
             var model = Character("Enemy_" + i, go.transform);
-            model.transform.localPosition = new Vector3(0, 1, 0);
+            model.transform.localPosition = new Vector3(0, -2, 0);
             Add<AnimatorScript>(model.transform.GetChild(0).gameObject, a => a.intParticPos = go.transform);
-            model.SetActive(false);
+            model.SetActive(i == 0);
             enemy.player[i] = model;
         }
         enemy.testVisibleRenderer = enemy.player[0].GetComponentInChildren<SkinnedMeshRenderer>(true);

@@ -156,6 +156,8 @@ public class PlayerController : MonoBehaviour
         camera_Parent.transform.rotation = new Quaternion(0, 0, 0, 0);
 
         isGameStarted = true;
+
+        PathSwapner.Instance.AddMiddleCubeInArray();
     }
     #endregion
 
@@ -196,6 +198,13 @@ public class PlayerController : MonoBehaviour
             transform.localRotation = Quaternion.identity;
 
             TouchController.Instance.enableTouchAtFalling = true;
+
+            // Static cubes already walked are where a gift may be put, once the player is away.
+            RotationAngleForMovingCubes walked = currentPathCube.GetComponent<RotationAngleForMovingCubes>();
+            if (walked.kState == KineticState.Static && !PathSwapner.Instance.listPossibleCubesForGift.Contains(walked))
+            {
+                PathSwapner.Instance.listPossibleCubesForGift.Add(walked);
+            }
 
             ParicalInstantiate();
 

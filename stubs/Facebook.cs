@@ -1,6 +1,6 @@
 // Stand-in for the Facebook SDK (sign-in, share, invite). Not the SDK's code; written from the game's calls.
 // No network: Init completes at once, login grants what was asked to a local user, share and invite answer
-// through their callbacks.
+// through their callbacks. Activation and the shared address are logged.
 using System;
 using System.Collections.Generic;
 
@@ -68,7 +68,7 @@ namespace Facebook.Unity
 			if (onHide != null) onHide(isGameShown);
 		}
 
-		public static void ActivateApp() { }
+		public static void ActivateApp() { UnityEngine.Debug.Log("[facebook] app activated"); }
 
 		public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
 		{
@@ -83,6 +83,7 @@ namespace Facebook.Unity
 
 		public static void ShareLink(Uri contentURL = null, string contentTitle = "", string contentDescription = "", Uri photoURL = null, FacebookDelegate<IShareResult> callback = null)
 		{
+			UnityEngine.Debug.Log("[facebook] share " + contentURL);
 			Result r = Answer();
 			if (!r.Cancelled) r.PostId = "post-" + (++posts);
 			if (callback != null) callback(r);

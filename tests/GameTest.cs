@@ -16,6 +16,7 @@ public abstract class GameTest : System.IDisposable
         Host.Reset();
         Host.Log = TextWriter.Null;
         Scenes.WithBonusRun = false;
+        PathSwapner.ListSquareSequenceDirection.Clear();
         Scenes.Register();
     }
 
@@ -25,6 +26,7 @@ public abstract class GameTest : System.IDisposable
         if (tutorialWon) PlayerPrefsX.SetBool(GameKey.kprefFirstTimeHelp, true);
         GameKey.isFirstTimeShowMenuScreen = !tutorialWon;
         SceneManager.LoadScene(Scenes.Loading);
+        Host.Step();
         Assert.True(Host.RunUntil(() => Host.ActiveScene == Scenes.Game, 5));
         Host.Step();
     }

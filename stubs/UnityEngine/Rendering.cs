@@ -178,9 +178,11 @@ namespace UnityEngine
 			pixels = new byte[width * height * Channels];
 		}
 
-		// The screen is blank: the read area becomes opaque black.
+		// The screen is blank: the read area becomes opaque black. Like Unity, a read past the screen's edge is an error.
 		public void ReadPixels(Rect source, int destX, int destY)
 		{
+			if (source.x < 0 || source.y < 0 || source.xMax > Screen.width || source.yMax > Screen.height)
+				Debug.LogError("Trying to read pixels out of bounds");
 			int n = Channels;
 			for (int y = destY; y < Mathf.Min(height, destY + (int)source.height); y++)
 				for (int x = destX; x < Mathf.Min(width, destX + (int)source.width); x++)
