@@ -10,7 +10,7 @@ namespace DG.Tweening
 	public delegate void TweenCallback();
 
 	// Unset (the value an inspector field starts with) means the default ease, OutQuad, as in DOTween.
-	public enum Ease { Unset, Linear, OutQuad, InExpo, OutExpo, OutBack }
+	public enum Ease { Unset, Linear, InExpo, OutExpo, OutBack }
 
 	public enum LoopType { Restart, Yoyo }
 

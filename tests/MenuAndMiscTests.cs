@@ -18,14 +18,12 @@ public class MenuAndMiscTests : GameTest
     static IReadOnlyList<string> Triggers(ScrollButtonScript t) => t.characterMesh.GetComponentInChildren<Animator>(true).Triggers;
     static bool Playing(AudioClip c) => Object.FindObjectsOfType<AudioSource>().Count(s => s.clip == c && s.isPlaying) == 1;
 
-    // The Game scene with sheep (selected) and bot unlocked; names marked clear before the tiles start.
+    // The Game scene with sheep (selected) and bot unlocked.
     static ScrollButtonScript[] LoadTiles()
     {
         PlayerPrefsX.SetBoolArray(GameKey.kprefUnlockStatus, new[] { true, true, false, false, false, false, false, false, false, false });
         GameKey.isHelpPlayable = false;
         SceneManager.LoadScene(Scenes.Game);
-        Host.Step();
-        foreach (var t in Scenes.Tiles) t.textMeshName.color = Color.clear;
         Host.Run(0.3f);
         return Scenes.Tiles;
     }
@@ -39,7 +37,7 @@ public class MenuAndMiscTests : GameTest
         Assert.Equal("300", t[2].gPrice.GetComponent<TMPro.TextMeshPro>().text);
         Assert.False(t[1].gPrice.activeSelf || t[1].characterMeshDarker.activeSelf || t[1].characterMesh.GetComponentInChildren<Animator>().enabled);
         Assert.Equal((pc.movableCubeColorPlayerName, "StandBy"), (t[1].textMeshName.color, Triggers(t[1]).Single()));
-        Assert.Equal((Color.clear, 0), (t[0].textMeshName.color, Triggers(t[0]).Count));
+        Assert.Equal((Color.white, 0), (t[0].textMeshName.color, Triggers(t[0]).Count));
         t[0].SetAsSelectCharacter(false, false);
         Host.Run(0.3f);
         Assert.Equal("MenuStand", Triggers(t[0]).Single());

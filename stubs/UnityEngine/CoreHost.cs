@@ -22,7 +22,6 @@ namespace UnityEngine
 
         internal static readonly List<GameObject> liveObjects = new List<GameObject>();
         internal static readonly List<Object> destroyQueue = new List<Object>();
-        internal static readonly List<(float, Object)> delayedDestroys = new List<(float, Object)>();
         internal static readonly List<PendingInvoke> invokes = new List<PendingInvoke>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<GameObject> pendingWake = new List<GameObject>();
@@ -39,7 +38,7 @@ namespace UnityEngine
         {
             building = 0;
             foreach (var go in liveObjects.ToArray()) if (go.transform.parent == null) go.DestroyNow();
-            liveObjects.Clear(); destroyQueue.Clear(); delayedDestroys.Clear(); invokes.Clear(); coroutines.Clear();
+            liveObjects.Clear(); destroyQueue.Clear(); invokes.Clear(); coroutines.Clear();
             pendingWake.Clear(); scenes.Clear(); Errors.Clear();
             pendingScene = null; pendingAsync = null; ActiveScene = -1;
             Time.Reset(); Input.Reset(); PlayerPrefs.DeleteAll(); Random.InitState(0);
@@ -85,7 +84,6 @@ namespace UnityEngine
             foreach (var mb in Behaviours()) if (mb.started && mb.isActiveAndEnabled) Call(mb, "LateUpdate", null);
             Physics.Step();
             RunCoroutines(true);
-            foreach (var d in delayedDestroys.Where(d => d.Item1 <= Time.time).ToList()) { delayedDestroys.Remove(d); destroyQueue.Add(d.Item2); }
             while (destroyQueue.Count > 0)
             {
                 var o = destroyQueue[0]; destroyQueue.RemoveAt(0);
@@ -265,7 +263,6 @@ namespace UnityEngine
         public static float smoothDeltaTime => deltaTime;
         public static float unscaledDeltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float realtimeSinceStartup => unscaledTime;
         public static int frameCount { get; private set; }
         public static float timeScale = 1f;
         internal static void Advance(float dt)
@@ -290,7 +287,6 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; internal set; }
         public static bool GetMouseButtonDown(int button) => button == 0 && down;
         public static bool GetMouseButton(int button) => button == 0 && held;
-        public static bool GetMouseButtonUp(int button) => button == 0 && up;
         public static bool GetKeyDown(string key) => keys.Contains(key);
         internal static void BeginFrame()
         {
@@ -321,7 +317,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Host.Log.WriteLine(message);
-        public static void LogWarning(object message) => Host.Log.WriteLine(message);
         public static void LogError(object message) => Host.Log.WriteLine(message);
     }
 
@@ -331,14 +326,9 @@ namespace UnityEngine
         static readonly Dictionary<string, object> values = new Dictionary<string, object>();
         public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
         public static void SetInt(string key, int value) => values[key] = value;
-        public static float GetFloat(string key, float defaultValue = 0) => values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
-        public static void SetFloat(string key, float value) => values[key] = value;
         public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static void SetString(string key, string value) => values[key] = value;
-        public static bool HasKey(string key) => values.ContainsKey(key);
-        public static void DeleteKey(string key) => values.Remove(key);
         public static void DeleteAll() => values.Clear();
-        public static void Save() { }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
@@ -351,7 +341,6 @@ namespace UnityEngine.SceneManagement
     {
         /// <summary>The load happens at the end of the current frame.</summary>
         public static void LoadScene(int sceneBuildIndex) => Host.RequestLoad(sceneBuildIndex);
-        public static void LoadScene(string sceneName) => Host.RequestLoad(Host.SceneIndex(sceneName));
         /// <summary>Progress rises over a few frames; the scene then loads at the end of a frame.</summary>
         public static AsyncOperation LoadSceneAsync(string sceneName) => Host.RequestLoadAsync(sceneName);
     }

@@ -18,7 +18,6 @@ namespace UnityEngine
         [NonSerialized] string objectName = "";
 
         public virtual string name { get => objectName; set => objectName = value; }
-        public int GetInstanceID() => id;
         public override string ToString() => name + " (" + GetType().Name + ")";
         public override int GetHashCode() => id;
         public override bool Equals(object other) => other is null ? destroyed : ReferenceEquals(this, other);
@@ -32,15 +31,11 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public static implicit operator bool(Object o) => !(o is null) && !o.destroyed;
 
-        public static T Instantiate<T>(T original) where T : Object => Cloner.Clone(original, null, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
             Cloner.Clone(original, position, rotation, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-            Cloner.Clone(original, position, rotation, parent);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Cloner.Clone(original, null, null, parent);
 
         public static void Destroy(Object obj) { if (obj) Host.destroyQueue.Add(obj); }
-        public static void Destroy(Object obj, float delay) { if (obj) Host.delayedDestroys.Add((Time.time + delay, obj)); }
         public static void DestroyImmediate(Object obj) { if (obj) obj.DestroyNow(); }
         public static void DontDestroyOnLoad(Object obj)
         {
@@ -67,13 +62,12 @@ namespace UnityEngine
     public class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal bool activeSelfFlag = true, isPrefab, keepOnLoad, registered;
+        internal bool activeSelfFlag = true, isPrefab, keepOnLoad;
         public string tag = "Untagged";
         public int layer;
         public Transform transform { get; private set; }
         public GameObject gameObject => this;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
         public GameObject(string name, params Type[] components) : this(name, components.Contains(typeof(RectTransform)))
         {
@@ -104,7 +98,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => (T)(object)components.FirstOrDefault(c => c is T && !c.destroyed);
-        public Component GetComponent(Type t) => components.FirstOrDefault(c => t.IsInstanceOfType(c) && !c.destroyed);
         public T[] GetComponents<T>() => components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
 
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
@@ -179,12 +172,10 @@ namespace UnityEngine
         protected internal virtual void OnDestroyed() { }
 
         public T GetComponent<T>() => owner.GetComponent<T>();
-        public Component GetComponent(Type t) => owner.GetComponent(t);
         public T[] GetComponents<T>() => owner.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => owner.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => owner.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
-        public void SendMessage(string methodName, object value = null) => owner.SendMessage(methodName, value);
 
         internal override void DestroyNow()
         {
@@ -222,9 +213,7 @@ namespace UnityEngine
         [NonSerialized] internal bool awoken, started;
 
         public void Invoke(string methodName, float time) => Host.invokes.Add(new Host.PendingInvoke { target = this, method = methodName, due = Time.time + time });
-        public void CancelInvoke() => Host.invokes.RemoveAll(i => i.target == (object)this);
         public void CancelInvoke(string methodName) => Host.invokes.RemoveAll(i => i.target == (object)this && i.method == methodName);
-        public bool IsInvoking(string methodName) => Host.invokes.Any(i => i.target == (object)this && i.method == methodName);
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -234,9 +223,6 @@ namespace UnityEngine
             Host.Resume(co);
             return co;
         }
-        public void StopCoroutine(Coroutine co) { if (co != null) co.done = true; }
-        public void StopCoroutine(IEnumerator routine) { foreach (var c in Host.coroutines) if (c.owner == this && c.stack.Contains(routine)) c.done = true; }
-        public void StopAllCoroutines() { foreach (var c in Host.coroutines) if (c.owner == this) c.done = true; }
     }
 
     public class Transform : Component, IEnumerable
@@ -252,7 +238,6 @@ namespace UnityEngine
         public Transform GetChild(int i) => children[i];
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
-        public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (p == parentT) return;
@@ -281,7 +266,6 @@ namespace UnityEngine
             }
             return t;
         }
-        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentT) if (t == p) return true; return false; }
 
         public Matrix4x4 localToWorldMatrix => parentT == null ? LocalMatrix : parentT.localToWorldMatrix * LocalMatrix;
         public Matrix4x4 worldToLocalMatrix => localToWorldMatrix.inverse;
@@ -317,15 +301,7 @@ namespace UnityEngine
         public Vector3 up { get => rotation * Vector3.up; }
         public Vector3 forward { get => rotation * Vector3.forward; }
 
-        public Vector3 TransformPoint(Vector3 p) => localToWorldMatrix.MultiplyPoint(p);
-        public Vector3 InverseTransformPoint(Vector3 p) => worldToLocalMatrix.MultiplyPoint(p);
-        public Vector3 TransformVector(Vector3 v) => localToWorldMatrix.MultiplyVector(v);
         public Vector3 InverseTransformVector(Vector3 v) => worldToLocalMatrix.MultiplyVector(v);
-        public Vector3 TransformDirection(Vector3 v) => rotation * v;
-        public Vector3 InverseTransformDirection(Vector3 v) => Quaternion.Inverse(rotation) * v;
-        public void Rotate(Vector3 euler) => localRot = (localRot * Quaternion.Euler(euler)).normalized;
-        public void Translate(Vector3 v) => position += rotation * v;
-        public void LookAt(Vector3 p) { }
     }
 
     /// <summary>UI transform: the anchored position is the local position (anchors are not modelled).</summary>
@@ -360,7 +336,6 @@ namespace UnityEngine
     {
         public float progress { get; internal set; }
         public bool isDone { get; internal set; }
-        public bool allowSceneActivation = true;
     }
 
     /// <summary>Copies a hierarchy with its components, remapping references that point inside it.</summary>

@@ -30,9 +30,7 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Vector3 point;
-		public float distance;
 		public Collider collider;
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
 	public static class Physics
@@ -139,15 +137,10 @@ namespace UnityEngine
 				if (d >= 0 && d <= maxDistance && d < best)
 				{
 					best = d;
-					hitInfo = new RaycastHit { point = origin + dir * d, distance = d, collider = col };
+					hitInfo = new RaycastHit { point = origin + dir * d, collider = col };
 				}
 			}
 			return hitInfo.collider != null;
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			return Raycast(origin, direction, out RaycastHit hit, maxDistance, layerMask);
 		}
 
 		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers)

@@ -1,8 +1,5 @@
 // Stand-in for the Unity engine: UI components (UnityEngine.UI) and the EventSystems namespace.
 // Not Unity's code; written from the game's calls. Nothing is drawn.
-using System;
-using System.Collections.Generic;
-
 namespace UnityEngine.UI
 {
 	public class Graphic : Behaviour
@@ -34,17 +31,6 @@ namespace UnityEngine.UI
 
 	public class Button : Behaviour
 	{
-		public bool interactable = true;
-		public ButtonClickedEvent onClick = new ButtonClickedEvent();
-
-		// The host calls onClick.Invoke() to deliver a tap.
-		public class ButtonClickedEvent
-		{
-			readonly List<Action> listeners = new List<Action>();
-
-			public void AddListener(Action call) { listeners.Add(call); }
-			public void Invoke() { foreach (Action call in listeners.ToArray()) call(); }
-		}
 	}
 }
 
