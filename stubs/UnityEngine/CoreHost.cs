@@ -282,7 +282,7 @@ namespace UnityEngine
 
     public static class Input
     {
-        internal static bool pendingDown, pendingUp, held, down, up;
+        internal static bool pendingDown, pendingUp, held, down;
         internal static readonly HashSet<string> pendingKeys = new HashSet<string>(), keys = new HashSet<string>();
         public static Vector3 mousePosition { get; internal set; }
         public static bool GetMouseButtonDown(int button) => button == 0 && down;
@@ -290,14 +290,14 @@ namespace UnityEngine
         public static bool GetKeyDown(string key) => keys.Contains(key);
         internal static void BeginFrame()
         {
-            down = pendingDown; up = pendingUp;
+            down = pendingDown;
             if (down) held = true;
-            if (up) held = false;
+            if (pendingUp) held = false;
             pendingDown = pendingUp = false;
             keys.UnionWith(pendingKeys); pendingKeys.Clear();
         }
-        internal static void EndFrame() { down = up = false; keys.Clear(); }
-        internal static void Reset() { pendingDown = pendingUp = held = down = up = false; keys.Clear(); pendingKeys.Clear(); mousePosition = Vector3.zero; }
+        internal static void EndFrame() { down = false; keys.Clear(); }
+        internal static void Reset() { pendingDown = pendingUp = held = down = false; keys.Clear(); pendingKeys.Clear(); mousePosition = Vector3.zero; }
     }
 
     public static class Application
