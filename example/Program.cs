@@ -7,8 +7,8 @@ using Object = UnityEngine.Object;
 
 /// <summary>
 /// The start: plays the engine host's part. It registers the scenes, loads the home screen, runs
-/// frames, delivers what a player does (a button's tap calls the method its OnClick is wired to;
-/// taps and swipes go through Input) and prints what happens.
+/// frames, delivers what a player does (a tap on a shown button goes through ButtonController's
+/// handler for the UIButtonName it carries; taps and swipes go through Input) and prints what happens.
 /// </summary>
 public static class Program
 {
@@ -29,7 +29,12 @@ public static class Program
             TutorialNext();
             RunUntil(() => Host.ActiveScene == Scenes.Game, 20);
         }
-        PlayLevel();
+        if (PlayLevel())
+        {
+            TapButton(UIButtonName.playnext);
+            RunUntil(() => !PlayerController.Instance.IsPlayerWin(), 2);
+            PlayLevel();
+        }
         Run(2f);
         Say(Host.Errors.Count == 0 ? "done" : "done, with " + Host.Errors.Count + " script errors");
     }
@@ -59,15 +64,52 @@ public static class Program
             : help.leftHand_Img.gameObject.activeSelf ? "swipe left" : "none";
     }
 
-    /// <summary>The level: a swipe now and then, until the player falls and the game is over.</summary>
+    /// <summary>
+    /// The level, played by looking ahead: before each hop it swipes until the cube ahead will carry
+    /// the player on. True when the level is won (its win screen shows), false at game over.
+    /// </summary>
     public static bool PlayLevel()
     {
-        float next = Time.unscaledTime + 5f;
-        return RunUntil(() =>
+        Transform seen = null;
+        RunUntil(() =>
         {
-            if (Time.unscaledTime > next) { SwipeDownLeft(); next = Time.unscaledTime + 2.5f; }
-            return GameOver.Instance.IsGameOver();
+            var player = PlayerController.Instance;
+            if (player.IsGameStarted() && !player.IsPlayerWin() && player.currentPathCube != seen) { seen = player.currentPathCube; LookAhead(seen); }
+            return GameOver.Instance.IsGameOver() || GameObject.Find("Win") != null;
         }, 120);
+        return GameObject.Find("Win") != null;
+    }
+
+    /// <summary>
+    /// The fewest swipes (one down-right for three down-lefts) after which the cube ahead carries the
+    /// player on, to a pickup where it can, and to a bomb only where it must.
+    /// </summary>
+    static void LookAhead(Transform cube)
+    {
+        int turns = Enumerable.Range(0, 4).Where(k => Carries(cube, k)).OrderBy(k => Worth(Ahead(cube, k))).FirstOrDefault();
+        if (turns == 3) SwipeDownRight();
+        else for (int i = 0; i < turns; i++) SwipeDownLeft();
+    }
+
+    static bool Carries(Transform cube, int turns)
+    {
+        var next = Ahead(cube, turns);
+        var after = next == null ? null : Ahead(next, turns);
+        return after != null && after != cube;
+    }
+
+    static int Worth(Transform cube)
+    {
+        var c = cube.GetComponent<RotationAngleForMovingCubes>();
+        return c.collectabelObject == null ? 1 : c.collectableType == CollectableType.SkullBomb ? 2 : 0;
+    }
+
+    /// <summary>The cube that a hop from this one lands on after some down-left swipes, each turning the movable cubes 90 degrees.</summary>
+    static Transform Ahead(Transform cube, int turns)
+    {
+        bool movable = cube.GetComponent<RotationAngleForMovingCubes>().kState == KineticState.Movable;
+        Vector3 along = Quaternion.Euler(0, movable ? 90 * turns : 0, 0) * cube.right;
+        return Physics.Raycast(cube.position + along * cube.lossyScale.x + Vector3.up * 3, -Vector3.up, out RaycastHit hit, 10, 256) ? hit.collider.transform : null;
     }
 
     /// <summary>The help win's play button: the tutorial is over and the level loads.</summary>
@@ -75,6 +117,13 @@ public static class Program
     {
         HelpBoolean.instance.IsHelpPlayOver();
         SceneTransmit.instnace.SetFadeOut(Scenes.Loading);
+    }
+
+    /// <summary>A tap on a shown button: ButtonController's handler for the UIButtonName it carries.</summary>
+    public static void TapButton(UIButtonName name)
+    {
+        Say("tap: " + name);
+        if (GameObject.Find(name.ToString()) != null) ButtonController.Instance.OnButtonClick(name);
     }
 
     public static void Tap() { Say("tap"); Host.Tap(ScreenCentre); }
@@ -135,6 +184,7 @@ public static class Program
             yield return ("squares", (PathSwapner.Instance.lSqaurePathArray.Count + PathSwapner.Instance.lIntersectedSqaurePathArray.Count - 1).ToString());
             yield return ("pickups", Object.FindObjectsOfType<DiamondCollision>().GroupBy(d => d.name.Replace("(Clone)", ""))
                 .Select(g => g.Count() + " " + g.Key).DefaultIfEmpty("none").Aggregate((a, b) => a + ", " + b));
+            yield return ("diamonds owned", CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt(GameKey.kprefDiamond).ToString());
             yield return ("game started", player.IsGameStarted().ToString());
             yield return ("player on", player.currentPathCube?.name);
             yield return ("falling", (!TouchController.Instance.enableTouchAtFalling).ToString());

@@ -148,10 +148,10 @@ public static class Scenes
             p.logoTexture = new LogoTexture[10];
             for (int i = 0; i < 10; i++) p.logoTexture[i] = new LogoTexture { texure = new Texture[] { Blank("logo" + i + "_0"), Blank("logo" + i + "_1"), Blank("logo" + i + "_2") } };
             p.EnemyMapPref = Prefab("EnemyMap", go => Renderer(go, Mat("EnemyMap", Color.red)));
-            p.rubbyBallPref = Pickup("RubbyBall", Color.white);
-            p.diamondPref = Pickup("Diamond", Color.cyan);
-            p.heartPref = Pickup("Heart", Color.red);
-            p.skullBombPref = Pickup("SkullBomb", Color.black);
+            p.rubbyBallPref = Pickup<DiamondCollision>("RubbyBall", "Untagged", Color.white);
+            p.diamondPref = Pickup<DiamondCollision>("Diamond", "diamond", Color.cyan);
+            p.heartPref = Pickup<DiamondCollision>("Heart", "heart", Color.red);
+            p.skullBombPref = Pickup<DiamondCollision>("SkullBomb", "skullbomb", Color.black);
             p.giftPref = Gift(false);
             p.movableMaterial = MovableMaterial;
             p.staticMaterial = StaticMaterial;
@@ -190,8 +190,12 @@ public static class Scenes
             });
         var win = Add<WInScreenSript>(Obj("WinScreen"), w => w.rtWinPopUp = popup);
         var menuCubes = new[] { Obj("Win"), Obj("HelpWin") };
-        foreach (var m in menuCubes) { Renderer(m, StaticMaterial); m.SetActive(false); }
-        Add<ButtonController>(Obj("ButtonController"), b => { b.menuCubes = menuCubes; b.giftUI = Obj("GiftUI", canvas.transform, null, true); });
+        foreach (var m in menuCubes) { Renderer(m, StaticMaterial); UiButton(UIButtonName.playnext, m.transform); m.SetActive(false); }
+        var giftUI = Obj("GiftUI", canvas.transform, null, true);
+        UiButton(UIButtonName.giftopen, giftUI.transform);
+        UiButton(UIButtonName.giftclose, giftUI.transform);
+        giftUI.SetActive(false);
+        Add<ButtonController>(Obj("ButtonController"), b => { b.menuCubes = menuCubes; b.giftUI = giftUI; });
 
         // The level: the first path square, the square prefab and the spawner.
         var pathParent = Obj("Path");
@@ -246,12 +250,23 @@ public static class Scenes
         return go;
     }
 
-    /// <summary>A pickup: a small shape with DiamondCollision.</summary>
-    static GameObject Pickup(string name, Color colour) => Prefab(name, go =>
+    /// <summary>A pickup: a small shape with its kind's tag, a collider and its script.</summary>
+    static GameObject Pickup<T>(string name, string tag, Color colour) where T : Component => Prefab(name, go =>
     {
+        go.tag = tag;
         Renderer(Obj("Mesh", go.transform), Mat(name, colour));
-        Add<DiamondCollision>(go);
+        Box(go, new Vector3(0.8f, 0.8f, 0.8f));
+        Add<T>(go);
     });
+
+    /// <summary>A button, named by the UIButtonName it carries.</summary>
+    static GameObject UiButton(UIButtonName name, Transform parent)
+    {
+        var go = Obj(name.ToString(), parent, null, true);
+        Add<Image>(go);
+        Add<Button>(go);
+        return go;
+    }
 
     static GameObject Smoke(string name) => Prefab(name, go =>
     {
@@ -262,7 +277,7 @@ public static class Scenes
     /// <summary>The gift box: cap, five walls, shadow, and the two rewards that fly to the HUD.</summary>
     static GameObject Gift(bool forTutorial) => Prefab(forTutorial ? "GiftHelp" : "Gift", go =>
     {
-        if (forTutorial) go.tag = "gift_help";
+        go.tag = forTutorial ? "gift_help" : "gift";
         Box(go, Vector3.one);
         Transform Part(string n) { var t = Obj(n, go.transform).transform; Renderer(t.gameObject, Mat(n, Color.magenta)); return t; }
         var box = Add<GiftBoxController>(go, g =>
@@ -476,9 +491,9 @@ public static class Scenes
             b.textDiamond = Add<TextMeshProUGUI>(Obj("DiamondText", canvas, null, true));
             b.tHeartImage = (RectTransform)Obj("HeartImage", canvas, null, true).transform;
             b.tDiamondImage = (RectTransform)Obj("DiamondImage", canvas, null, true).transform;
-            b.rubbyBallPref = HelpPickup("HelpRubbyBall", "Untagged", Color.white);
-            b.diamondPref = HelpPickup("HelpDiamond", "diamond_help", Color.cyan);
-            b.skullBombPref = HelpPickup("HelpSkullBomb", "skullbomb_help", Color.black);
+            b.rubbyBallPref = Pickup<Help_CollectableItems>("HelpRubbyBall", "Untagged", Color.white);
+            b.diamondPref = Pickup<Help_CollectableItems>("HelpDiamond", "diamond_help", Color.cyan);
+            b.skullBombPref = Pickup<Help_CollectableItems>("HelpSkullBomb", "skullbomb_help", Color.black);
             b.giftPref = Gift(true);
             b.blastAnimationPsitionCorrectionValueArray = Fill(0.5f);
             b.winAnimationPositionCorrectionValueArray = Fill(3f);
@@ -486,14 +501,6 @@ public static class Scenes
         });
         return help;
     }
-
-    static GameObject HelpPickup(string name, string tag, Color colour) => Prefab(name, go =>
-    {
-        go.tag = tag;
-        Renderer(go, Mat(name, colour));
-        Box(go, new Vector3(0.8f, 0.8f, 0.8f));
-        Add<Help_CollectableItems>(go);
-    });
 
     /// <summary>The ten character tiles of the shop, in a row.</summary>
     public static ScrollButtonScript[] Tiles;

@@ -2,8 +2,8 @@ using UnityEngine;
 using DG.Tweening;
 
 /// <summary>
-/// Menu side of the game scene: the open menu for back, double-click guard, the gift UI and the
-/// menu cubes shown with the win screen.
+/// Menu side of the game scene: the game's buttons by their UIButtonName, the open menu for back,
+/// double-click guard, the gift UI and the menu cubes shown with the win screen.
 /// </summary>
 public class ButtonController : MonoBehaviour
 {
@@ -31,6 +31,27 @@ public class ButtonController : MonoBehaviour
         for (int i = 0; i < menuCubes.Length; i++)
         {
             menuCubeScales[i] = menuCubes[i].transform.localScale;
+        }
+    }
+
+    /// <summary>
+    /// A tap on one of the game's buttons, by the UIButtonName it carries.
+    /// </summary>
+    public void OnButtonClick(UIButtonName buttonName)
+    {
+        switch (buttonName)
+        {
+            case UIButtonName.giftopen:
+                IPAdManager.Instance.ShowRewardVideo(IPAdManager.location_open_gift);
+                PathSwapner.Instance.GiftReference().GetComponent<GiftBoxController>().Play();
+                break;
+            case UIButtonName.giftclose:
+                HideGiftUI();
+                PathSwapner.Instance.GiftReference().GetComponent<GiftBoxController>().DestroyWithMove();
+                break;
+            case UIButtonName.playnext:
+                PlayerController.Instance.winScreen.PlayHideWinScreeAnimation(true);
+                break;
         }
     }
 

@@ -2,8 +2,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// On every pickup: knows its cube, hides and shows its visuals (its children) while an enemy stands
-/// on that cube, and lets the tutorial's fake bomb go off.
+/// On every pickup of the level: the player takes it on contact, told apart by its tag as the
+/// tutorial's pickups are. It knows its cube, hides and shows its visuals (its children) while an
+/// enemy stands on that cube, and lets the tutorial's fake bomb go off.
 /// </summary>
 public class DiamondCollision : MonoBehaviour
 {
@@ -32,6 +33,50 @@ public class DiamondCollision : MonoBehaviour
             child.SetActive(true);
         }
         hiddenChildren.Clear();
+    }
+
+    void OnTriggerEnter(Collider other)
+    {
+        PlayerController player = PlayerController.Instance;
+        if (other.gameObject.layer != 10 || !player.IsGameStarted() || GameOver.Instance.IsGameOver() || player.IsPlayerWin())
+            return;
+
+        // Balls lie on plain cubes; every other pickup has its colour cube.
+        if (rotationCubeScript != null)
+            rotationCubeScript.HideCollectableColourCube(true);
+
+        if (CompareTag("gift"))
+        {
+            // The run waits where it is until the gift is opened or sent away.
+            SoundManager.Instance.PlaySoundMusicOf(SoundName.GiftCollectFX);
+            player.pauseOnGiftCollect = true;
+            player.PausePlayerMove();
+            TouchController.Instance.enableTouch = false;
+            ButtonController.Instance.giftUI.SetActive(true);
+            return;
+        }
+
+        if (CompareTag("skullbomb"))
+        {
+            player.cameraControllScript.SetPlayerAtMiddleOnBombBlast(transform.position);
+            player.GameOverByBomb();
+        }
+        else if (CompareTag("diamond"))
+        {
+            SoundManager.Instance.PlaySoundMusicOf(SoundName.DianondColllectFX);
+            player.DiamondAdd(1);
+        }
+        else if (CompareTag("heart"))
+        {
+            SoundManager.Instance.PlaySoundMusicOf(SoundName.HeartCollectFX);
+            player.AddLife(1);
+        }
+        else
+        {
+            SoundManager.Instance.PlaySoundMusicOf(SoundName.BallCottectFX);
+            player.RubbyBallCollected(gameObject);
+        }
+        Destroy(gameObject);
     }
 
     public void BombBlastFake()

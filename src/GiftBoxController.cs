@@ -126,12 +126,14 @@ public class GiftBoxController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Hands control back to the player: touch, unpause, player movement and background music.
+    /// Hands control back to the player: touch, unpause, player movement and background music. The
+    /// gift has ended, so the next one may spawn.
     /// </summary>
     public void GiftCollectedCompleted()
     {
         TouchController.Instance.enableTouch = true;
         PlayerController.Instance.pauseOnGiftCollect = false;
+        PlayerController.Instance.isGiftSpwaned = false;
         PlayerController.Instance.SetResumeTheGame(true);
         PlayerController.Instance.ResumePlayerMove();
         SoundManager.Instance.StartBGMusicLoop();

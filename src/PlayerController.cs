@@ -255,6 +255,12 @@ public class PlayerController : MonoBehaviour
         isGamePaused = !isResume;
     }
 
+    public void PausePlayerMove()
+    {
+        DOTween.Pause("jump");
+        animatorC.speed = 0f;
+    }
+
     public void ResumePlayerMove()
     {
         DOTween.Play("jump");
@@ -307,17 +313,30 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     public void GameOverByEnemy()
     {
+        StopOnGameOver(SoundName.HitByDeathFX, "StandBy");
+
+        enemyDetected.GetComponent<EnemyController>().PlayPlayerKillAnimation();
+    }
+
+    /// <summary>
+    /// A bomb taken: the player stops where it is and explodes.
+    /// </summary>
+    public void GameOverByBomb()
+    {
+        StopOnGameOver(SoundName.BombFX, "Explode");
+    }
+
+    void StopOnGameOver(SoundName sound, string trigger)
+    {
         DOTween.Kill("jump");
         isJumping = false;
 
         GameOver.Instance.SetGameOver();
 
-        SoundManager.Instance.PlaySoundMusicOf(SoundName.HitByDeathFX);
+        SoundManager.Instance.PlaySoundMusicOf(sound);
 
-        animatorC.SetTrigger("StandBy");
+        animatorC.SetTrigger(trigger);
         this.transform.DOLocalMoveY(playerHeight, 0.05f, false);
-
-        enemyDetected.GetComponent<EnemyController>().PlayPlayerKillAnimation();
     }
 
     public void PlayPlayerDeathByEmenyAnimation()
@@ -341,6 +360,7 @@ public class PlayerController : MonoBehaviour
         isFalling = false;
         isJumping = false;
         isLoadwithDirectLevel = false;
+        bonusLevelLife = 0;
 
         if (OnGameRestartAfterWin != null)
         {
@@ -494,6 +514,21 @@ public class PlayerController : MonoBehaviour
     public void SubstractRubbyBall()
     {
         rubbyBallCount--;
+    }
+
+    /// <summary>
+    /// A ball taken by the player; the last one wins the level, as the tutorial's last cube does. The
+    /// list decides, since a cube without a ball can still take one off the count when it is cleared.
+    /// </summary>
+    public void RubbyBallCollected(GameObject ball)
+    {
+        SubstractRubbyBallOnlyValue(ball);
+        SubstractRubbyBall();
+
+        if (listRubbyBalls.Count == 0)
+        {
+            cameraControllScript.SetPlayerAtMiddleOnWinFall(false);
+        }
     }
     #endregion
 

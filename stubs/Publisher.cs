@@ -25,6 +25,8 @@ public class IPAdManager
 
 	public void ShowInterstitial(string location) { Ask("ShowInterstitial " + location); }
 
+	public void ShowRewardVideo(string location) { Ask("ShowRewardVideo " + location); }
+
 	void Ask(string request)
 	{
 		Requests.Add(request);

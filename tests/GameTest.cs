@@ -16,6 +16,8 @@ public abstract class GameTest : System.IDisposable
         Host.Reset();
         Host.Log = TextWriter.Null;
         Scenes.WithBonusRun = false;
+        GameKey.PlayerLifes = 0;
+        IPAdManager.Instance.rewardVideoAvailable = false;
         PathSwapner.ListSquareSequenceDirection.Clear();
         Scenes.Register();
     }

@@ -101,7 +101,6 @@ public class PathTests : GameTest
         Assert.DoesNotContain(Cubes(), c => Pickup(c) == "Heart");
         Swapner.LoadDirectLevel(1);
         Host.Run(0.2f);
-        GameKey.PlayerLifes = 0;
         Assert.Equal(hearts, Cubes().Count(c => Pickup(c) == "Heart"));
     }
 

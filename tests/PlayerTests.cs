@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using CodeStage.AntiCheat.ObscuredTypes;
 using DG.Tweening;
 using UnityEngine;
 using Xunit;
@@ -46,31 +47,53 @@ public class PlayerTests : GameTest
         Assert.True(Mathf.Abs(cam.orthographicSize - 4) < 0.01f && cam.transform.parent == P.camera_Parent.transform && Turned && P.transform.position.y < -10);
     }
 
-    [Fact] // issue 7: the level's end leads to the win popup and ad; hiding it starts the next level
-    public void WinShowsPopupThenAdAndHidingStartsNextLevel()
+    [Fact] // issue 15: real hops take every ball; the last one wins: camera, popup and ad; next starts level 2 with both squares
+    public void LastBallWinsAndNextStartsLevelTwo()
     {
         LoadGame(true);
-        Cubes[1].SetStartingAngle(0);
-        Host.Run(3.5f);
+        var balls = Object.FindObjectsOfType<DiamondCollision>().Where(d => d.name.StartsWith("RubbyBall")).ToList();
+        Assert.Equal(14, balls.Count);
+        Assert.True(Program.PlayLevel());
+        Assert.All(balls, b => Assert.True(b == null));
+        Assert.True(P.IsPlayerWin() && !Hopping && Turned && ButtonController.Instance.currentOpenMeneForBack == "win");
+        Assert.Equal(P.winAnimationPositionCorrectionValueArray[0], Camera.main.orthographicSize, 2);
         var ads = IPAdManager.Instance.Requests;
         int asked = ads.Count;
-        P.cameraControllScript.SetPlayerAtMiddleOnWinFall(false);
-        Host.Run(1f);
-        Assert.True(P.IsPlayerWin() && !Hopping && Turned && GameObject.Find("Win") == null);
-        Assert.Equal(P.winAnimationPositionCorrectionValueArray[0], Camera.main.orthographicSize, 2);
-        Host.Run(1.4f);
-        Assert.True(GameObject.Find("Win") != null && ButtonController.Instance.currentOpenMeneForBack == "win");
-        Host.Run(1f);
+        Host.Run(1.1f);
         Assert.Equal(asked, ads.Count);
-        Host.Run(0.3f);
+        Host.Run(0.2f);
         Assert.Equal("ShowInterstitial win", ads.Last());
-        P.winScreen.PlayHideWinScreeAnimation(true);
+        Program.TapButton(UIButtonName.playnext);
         Host.Run(0.3f);
         Assert.True(GameObject.Find("Win") != null && P.GetReachedLevele() == 1);
         Host.Run(0.3f);
         Assert.True(GameObject.Find("Win") == null && P.GetReachedLevele() == 2 && P.levelText.text == "2");
-        Assert.True(!P.IsPlayerWin() && P.transform.parent == P.startCube);
+        Assert.True(!P.IsPlayerWin() && P.transform.parent == P.startCube && PathSwapner.Instance.lSqaurePathArray.Count == 2);
         Assert.True(Host.RunUntil(() => Hopping, 3.1f));
+    }
+
+    [Theory] // contact takes a pickup by its kind, with its sound: ball, diamond (counted, colour cube down), heart (a life), bomb (game over); none after game over
+    [InlineData(CollectableType.RubbyBall, "BallCottectFX", false)]
+    [InlineData(CollectableType.Diamond, "DianondColllectFX", false)]
+    [InlineData(CollectableType.Heart, "HeartCollectFX", false)]
+    [InlineData(CollectableType.SkullBomb, "BombFX", false)]
+    [InlineData(CollectableType.Diamond, "DianondColllectFX", true)]
+    public void ContactTakesPickupByKind(CollectableType kind, string sound, bool gameOver)
+    {
+        LoadGame(true);
+        Cubes[1].SetStartingAngle(0);
+        Cubes[1].SpwanCollectable(kind, false, false);
+        var pickup = Cubes[1].collectabelObject;
+        ToStart();
+        Host.Step();
+        if (gameOver) GameOver.Instance.SetGameOver();
+        Assert.Equal(!gameOver, Host.RunUntil(() => !pickup, 0.6f));
+        if (gameOver) return;
+        Assert.Contains(Object.FindObjectsOfType<AudioSource>(), a => a.isPlaying && a.clip.name == sound + "_sheep");
+        Host.Run(0.6f);
+        Assert.False(Cubes[1].CollectableColourCube.activeSelf);
+        Assert.Equal((kind == CollectableType.Diamond ? 1 : 0, kind == CollectableType.Heart ? 1 : 0), (ObscuredPrefs.GetInt(GameKey.kprefDiamond), GameKey.PlayerLifes));
+        Assert.Equal(kind == CollectableType.SkullBomb, GameOver.Instance.IsGameOver() && !Hopping);
     }
 
     [Fact] // hops wait while paused or a tracked cube turns, and stop at game over

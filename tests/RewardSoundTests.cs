@@ -4,19 +4,18 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-public class RewardSoundTests : GameTest, System.IDisposable
+public class RewardSoundTests : GameTest
 {
-    void System.IDisposable.Dispose() { IPAdManager.Instance.rewardVideoAvailable = false; GameKey.PlayerLifes = 0; Dispose(); }
-
     static int Diamonds => ObscuredPrefs.GetInt(GameKey.kprefDiamond);
     static SoundManager S => SoundManager.Instance;
     static AudioSource[] Fx => new[] { S.audioSourceFX1, S.audioSourceFX2, S.audioSourceFX3, S.audioSourceFX4 };
     static bool Plays(AudioSource a, AudioClip c) => a.isPlaying && a.clip == c;
     static Transform Render(GameObject cube) => cube.GetComponent<RotationAngleForMovingCubes>().cubeRenderer.transform;
 
-    // Issue 9: a level-2 gift opens, shows the diamond at full lives, pays once, hands control back.
-    [Fact]
-    public void GiftOpensPaysOnceAndHandsBackControl()
+    // Issues 9 and 15: a level-2 gift taken pauses the run with its UI; open asks for the reward video, shows the
+    // diamond at full lives and pays once; close sends the box away; either hands back control and lets the next gift come.
+    [Theory, InlineData(UIButtonName.giftopen), InlineData(UIButtonName.giftclose)]
+    public void GiftPausesTheRunUntilOpenedOrClosed(UIButtonName button)
     {
         GameKey.PlayerLifes = 3;
         IPAdManager.Instance.rewardVideoAvailable = true;
@@ -26,30 +25,38 @@ public class RewardSoundTests : GameTest, System.IDisposable
         p.RestartFromWin();
         Host.Step();
         var gift = PathSwapner.Instance.GiftReference().GetComponent<GiftBoxController>();
-        PathSwapner.Instance.previosPath.GetComponent<PathSelfController>().pathsizeListAll
-            .First(c => c.kState == KineticState.Static && c.transform != p.startCube).SpwanCollectable(CollectableType.Gift, true, false);
-        Assert.True(Host.RunUntil(p.IsGameStarted, 4));
-        TouchController.Instance.enableTouch = false; p.pauseOnGiftCollect = true; p.SetResumeTheGame(false); S.MuteBackgroundMusic();
-        int before = Diamonds;
-        gift.Play();
-        Assert.Contains(Fx, a => Plays(a, S.musicsAndSounds.GiftOpenFX));
-        Host.Run(0.1f);
-        Assert.True(gift.tDiamond.gameObject.activeSelf && !gift.tHeart.gameObject.activeSelf);
-        Host.Run(0.9f);
-        Assert.Equal(1f, gift.tDiamond.localScale.x, 2);
-        Host.Run(0.2f);
-        Assert.All(new[] { gift.boxWall_1, gift.boxWall_2, gift.boxWall_3, gift.boxWall_4 }, w => Assert.Equal(90f, w.localEulerAngles.x, 1));
-        var cap = gift.boxCap.localPosition;
-        Assert.True(Mathf.Abs(cap.x) > 0.5f && Mathf.Abs(Mathf.Abs(cap.x) - Mathf.Abs(cap.z)) < 0.01f);
-        Host.Run(0.22f);
-        Assert.Equal(0.1f, gift.tDiamond.localScale.x, 2);
-        Assert.True(Host.RunUntil(() => gift == null, 3));
-        int paid = Diamonds - before;
-        Assert.True(paid == 5 || paid == 10);
+        var cube = p.startCube.GetComponent<RotationAngleForMovingCubes>().pathSelfController.pathsizeListAll[1];
+        cube.SetStartingAngle(0);
+        cube.SpwanCollectable(CollectableType.Gift, true, false);
+        Assert.True(Host.RunUntil(() => p.pauseOnGiftCollect, 4));
+        Assert.True(p.isGiftSpwaned && ButtonController.Instance.giftUI.activeSelf && !TouchController.Instance.enableTouch);
+        Assert.Contains(Fx, a => Plays(a, S.musicsAndSounds.GiftCollectFX));
         var pos = p.transform.position;
         Host.Run(0.5f);
+        Assert.Equal(pos, p.transform.position);
+        int before = Diamonds;
+        Program.TapButton(button);
+        if (button == UIButtonName.giftopen)
+        {
+            Assert.Equal("ShowRewardVideo open_gift", IPAdManager.Instance.Requests.Last());
+            Assert.Contains(Fx, a => Plays(a, S.musicsAndSounds.GiftOpenFX));
+            Host.Run(0.1f);
+            Assert.True(gift.tDiamond.gameObject.activeSelf && !gift.tHeart.gameObject.activeSelf);
+            Host.Run(0.9f);
+            Assert.Equal(1f, gift.tDiamond.localScale.x, 2);
+            Host.Run(0.2f);
+            Assert.All(new[] { gift.boxWall_1, gift.boxWall_2, gift.boxWall_3, gift.boxWall_4 }, w => Assert.Equal(90f, w.localEulerAngles.x, 1));
+            var cap = gift.boxCap.localPosition;
+            Assert.True(Mathf.Abs(cap.x) > 0.5f && Mathf.Abs(Mathf.Abs(cap.x) - Mathf.Abs(cap.z)) < 0.01f);
+            Host.Run(0.22f);
+            Assert.Equal(0.1f, gift.tDiamond.localScale.x, 2);
+        }
+        Assert.True(Host.RunUntil(() => gift == null, 3));
+        int paid = Diamonds - before;
+        Assert.True(button == UIButtonName.giftopen ? paid == 5 || paid == 10 : paid == 0);
+        Host.Run(0.5f);
         Assert.Equal(before + paid, Diamonds);
-        Assert.True(TouchController.Instance.enableTouch && !p.pauseOnGiftCollect && !p.IsGamePaused());
+        Assert.True(TouchController.Instance.enableTouch && !p.pauseOnGiftCollect && !p.IsGamePaused() && !p.isGiftSpwaned && !ButtonController.Instance.giftUI.activeSelf);
         Assert.NotEqual(pos, p.transform.position);
         Assert.Contains(S.GetComponents<AudioSource>(), a => Plays(a, S.musicsAndSounds.BackroundLoop));
     }
