@@ -25,16 +25,22 @@ public static class Program
         if (GameKey.isHelpPlayable)
         {
             PlayTutorial();
-            Say("tap: next (the help win's play button)");
-            TutorialNext();
-            RunUntil(() => Host.ActiveScene == Scenes.Game, 20);
+            TapButton(UIButtonName.playnext);
+            ThroughLoading();
         }
         if (PlayLevel())
         {
             TapButton(UIButtonName.playnext);
             RunUntil(() => !PlayerController.Instance.IsPlayerWin(), 2);
-            PlayLevel();
+            PlayLevel(6, 6);
+            TapButton(UIButtonName.pause);
+            Run(2f);
+            TapButton(UIButtonName.resume);
+            PlayLevel(4);
         }
+        TapButton(UIButtonName.playagain);
+        ThroughLoading();
+        PlayLevel(0);
         Run(2f);
         Say(Host.Errors.Count == 0 ? "done" : "done, with " + Host.Errors.Count + " script errors");
     }
@@ -65,18 +71,24 @@ public static class Program
     }
 
     /// <summary>
-    /// The level, played by looking ahead: before each hop it swipes until the cube ahead will carry
-    /// the player on. True when the level is won (its win screen shows), false at game over.
+    /// The level, played looking ahead for the given seconds (before each hop it swipes until the
+    /// cube ahead will carry the player on), then carelessly (a swipe at each hop), until it is won
+    /// (its win screen shows: true), the game is over or the seconds run out.
     /// </summary>
-    public static bool PlayLevel()
+    public static bool PlayLevel(float lookAhead = 120, float seconds = 120)
     {
         Transform seen = null;
+        float careless = Time.unscaledTime + lookAhead;
         RunUntil(() =>
         {
             var player = PlayerController.Instance;
-            if (player.IsGameStarted() && !player.IsPlayerWin() && player.currentPathCube != seen) { seen = player.currentPathCube; LookAhead(seen); }
+            if (player.IsGameStarted() && !player.IsPlayerWin() && player.currentPathCube != seen)
+            {
+                seen = player.currentPathCube;
+                if (Time.unscaledTime < careless) LookAhead(seen); else SwipeDownLeft();
+            }
             return GameOver.Instance.IsGameOver() || GameObject.Find("Win") != null;
-        }, 120);
+        }, seconds);
         return GameObject.Find("Win") != null;
     }
 
@@ -112,11 +124,11 @@ public static class Program
         return Physics.Raycast(cube.position + along * cube.lossyScale.x + Vector3.up * 3, -Vector3.up, out RaycastHit hit, 10, 256) ? hit.collider.transform : null;
     }
 
-    /// <summary>The help win's play button: the tutorial is over and the level loads.</summary>
-    public static void TutorialNext()
+    /// <summary>Runs through the loading screen until the Game scene is open again.</summary>
+    public static void ThroughLoading()
     {
-        HelpBoolean.instance.IsHelpPlayOver();
-        SceneTransmit.instnace.SetFadeOut(Scenes.Loading);
+        RunUntil(() => Host.ActiveScene == Scenes.Loading, 5);
+        RunUntil(() => Host.ActiveScene == Scenes.Game, 5);
     }
 
     /// <summary>A tap on a shown button: ButtonController's handler for the UIButtonName it carries.</summary>
@@ -188,8 +200,10 @@ public static class Program
             yield return ("game started", player.IsGameStarted().ToString());
             yield return ("player on", player.currentPathCube?.name);
             yield return ("falling", (!TouchController.Instance.enableTouchAtFalling).ToString());
+            yield return ("paused", player.IsGamePaused().ToString());
             yield return ("game over", GameOver.Instance.IsGameOver().ToString());
         }
+        yield return ("buttons", string.Join(", ", Enum.GetNames(typeof(UIButtonName)).Where(n => GameObject.Find(n) != null)));
         yield return ("menu cube", string.Join(", ", new[] { "Win", "HelpWin" }.Where(n => GameObject.Find(n) != null)));
     }
 }

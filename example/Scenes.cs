@@ -175,7 +175,7 @@ public static class Scenes
         Add<SmokeParicalScript>(Obj("Smoke"), s => { s.smokePrefab = Smoke("Smoke"); s.smokePrefabForUI = Smoke("SmokeUI"); });
         Add<TouchController>(Obj("TouchController"));
         Add<MySwipe>(Obj("MySwipe"));
-        Add<GameOver>(Obj("GameOver"));
+        Add<GameOver>(Obj("GameOver"), g => g.gameOverMenu = Menu("GameOverMenu", canvas.transform, UIButtonName.playagain));
 
         // Win popup: its children show, hide and stop with their tweeners; the menu cubes beside it.
         var popup = (RectTransform)Obj("WinPopUp", canvas.transform, null, true).transform;
@@ -191,11 +191,13 @@ public static class Scenes
         var win = Add<WInScreenSript>(Obj("WinScreen"), w => w.rtWinPopUp = popup);
         var menuCubes = new[] { Obj("Win"), Obj("HelpWin") };
         foreach (var m in menuCubes) { Renderer(m, StaticMaterial); UiButton(UIButtonName.playnext, m.transform); m.SetActive(false); }
-        var giftUI = Obj("GiftUI", canvas.transform, null, true);
-        UiButton(UIButtonName.giftopen, giftUI.transform);
-        UiButton(UIButtonName.giftclose, giftUI.transform);
-        giftUI.SetActive(false);
-        Add<ButtonController>(Obj("ButtonController"), b => { b.menuCubes = menuCubes; b.giftUI = giftUI; });
+        UiButton(UIButtonName.pause, canvas.transform);
+        Add<ButtonController>(Obj("ButtonController"), b =>
+        {
+            b.menuCubes = menuCubes;
+            b.giftUI = Menu("GiftUI", canvas.transform, UIButtonName.giftopen, UIButtonName.giftclose);
+            b.pauseMenu = Menu("PauseMenu", canvas.transform, UIButtonName.resume);
+        });
 
         // The level: the first path square, the square prefab and the spawner.
         var pathParent = Obj("Path");
@@ -258,6 +260,15 @@ public static class Scenes
         Box(go, new Vector3(0.8f, 0.8f, 0.8f));
         Add<T>(go);
     });
+
+    /// <summary>A panel of buttons, hidden until the game shows it.</summary>
+    static GameObject Menu(string name, Transform parent, params UIButtonName[] buttons)
+    {
+        var menu = Obj(name, parent, null, true);
+        foreach (var b in buttons) UiButton(b, menu.transform);
+        menu.SetActive(false);
+        return menu;
+    }
 
     /// <summary>A button, named by the UIButtonName it carries.</summary>
     static GameObject UiButton(UIButtonName name, Transform parent)
@@ -497,7 +508,8 @@ public static class Scenes
             b.giftPref = Gift(true);
             b.blastAnimationPsitionCorrectionValueArray = Fill(0.5f);
             b.winAnimationPositionCorrectionValueArray = Fill(3f);
-            b.btnSkip = Obj("SkipButton", canvas, null, true);
+            // Shown with the tutorial's level only.
+            b.btnSkip = UiButton(UIButtonName.skip, level.transform);
         });
         return help;
     }

@@ -12,6 +12,7 @@ public class ButtonController : MonoBehaviour
     [HideInInspector] public string currentOpenMeneForBack = "";
 
     public GameObject giftUI;
+    public GameObject pauseMenu;
     public GameObject[] menuCubes;
 
     Vector3[] menuCubeScales;
@@ -35,12 +36,46 @@ public class ButtonController : MonoBehaviour
     }
 
     /// <summary>
-    /// A tap on one of the game's buttons, by the UIButtonName it carries.
+    /// A tap on one of the game's buttons, by the UIButtonName it carries. A second tap on the same
+    /// button within half a second is ignored.
     /// </summary>
     public void OnButtonClick(UIButtonName buttonName)
     {
+        if (IsDoubleClick(buttonName, 0.5f))
+            return;
+
         switch (buttonName)
         {
+            case UIButtonName.skip:
+                // Skipped counts as won, or the loading screen would start the tutorial again.
+                PlayerPrefsX.SetBool(GameKey.kprefFirstTimeHelp, true);
+                goto case UIButtonName.playnext;
+            case UIButtonName.playnext:
+                if (GameKey.isHelpPlayable)
+                {
+                    HelpBoolean.instance.IsHelpPlayOver();
+                    SceneTransmit.instnace.SetFadeOut(2);
+                }
+                else
+                {
+                    PlayerController.Instance.winScreen.PlayHideWinScreeAnimation(true);
+                }
+                break;
+            case UIButtonName.pause:
+                pauseMenu.SetActive(true);
+                PlayerController.Instance.PausePlayerMove();
+                PlayerController.Instance.SetResumeTheGame(false);
+                SoundManager.Instance.MutePauseBackgroundMusic();
+                break;
+            case UIButtonName.resume:
+                pauseMenu.SetActive(false);
+                PlayerController.Instance.SetResumeTheGame(true);
+                PlayerController.Instance.ResumePlayerMove();
+                SoundManager.Instance.UnMutePauseBackgroundMusic();
+                break;
+            case UIButtonName.playagain:
+                SceneTransmit.instnace.SetFadeOut(2);
+                break;
             case UIButtonName.giftopen:
                 IPAdManager.Instance.ShowRewardVideo(IPAdManager.location_open_gift);
                 PathSwapner.Instance.GiftReference().GetComponent<GiftBoxController>().Play();
@@ -48,9 +83,6 @@ public class ButtonController : MonoBehaviour
             case UIButtonName.giftclose:
                 HideGiftUI();
                 PathSwapner.Instance.GiftReference().GetComponent<GiftBoxController>().DestroyWithMove();
-                break;
-            case UIButtonName.playnext:
-                PlayerController.Instance.winScreen.PlayHideWinScreeAnimation(true);
                 break;
         }
     }

@@ -1,11 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// Holds the game-over state of the level run and asks for the win interstitial.
+/// Holds the game-over state of the level run, shows its menu and asks for the win interstitial.
 /// </summary>
 public class GameOver : MonoBehaviour
 {
     public static GameOver Instance = null;
+
+    // Shown when the run is over, with its play-again button.
+    public GameObject gameOverMenu;
 
     bool isGameOver = false;
 
@@ -28,6 +31,7 @@ public class GameOver : MonoBehaviour
     public void SetGameOver()
     {
         isGameOver = true;
+        gameOverMenu.SetActive(true);
     }
 
     public void AdvertisementWinLocation()

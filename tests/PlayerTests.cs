@@ -47,7 +47,7 @@ public class PlayerTests : GameTest
         Assert.True(Mathf.Abs(cam.orthographicSize - 4) < 0.01f && cam.transform.parent == P.camera_Parent.transform && Turned && P.transform.position.y < -10);
     }
 
-    [Fact] // issue 15: real hops take every ball; the last one wins: camera, popup and ad; next starts level 2 with both squares
+    [Fact] // issues 15, 16: real hops take every ball; the last one wins: camera, popup and ad; next, tapped twice, starts level 2 with both squares
     public void LastBallWinsAndNextStartsLevelTwo()
     {
         LoadGame(true);
@@ -65,6 +65,7 @@ public class PlayerTests : GameTest
         Assert.Equal("ShowInterstitial win", ads.Last());
         Program.TapButton(UIButtonName.playnext);
         Host.Run(0.3f);
+        Program.TapButton(UIButtonName.playnext);
         Assert.True(GameObject.Find("Win") != null && P.GetReachedLevele() == 1);
         Host.Run(0.3f);
         Assert.True(GameObject.Find("Win") == null && P.GetReachedLevele() == 2 && P.levelText.text == "2");
@@ -96,17 +97,21 @@ public class PlayerTests : GameTest
         Assert.Equal(kind == CollectableType.SkullBomb, GameOver.Instance.IsGameOver() && !Hopping);
     }
 
-    [Fact] // hops wait while paused or a tracked cube turns, and stop at game over
-    public void HopsWaitForPauseTurningCubeAndGameOver()
+    [Fact] // issue 16: pause holds the player mid-hop, its animator and the music, and resume goes on from there; hops wait while a tracked cube turns, and stop at game over
+    public void PauseHoldsTheHopUntilResumeAndHopsWaitForTurnAndGameOver()
     {
         LoadGame(true);
         void Landed() => Assert.True(Host.RunUntil(() => P.IsGameStarted() && !Hopping && Time.time > 3.2f, 4));
-        Landed();
-        P.SetResumeTheGame(false);
-        Assert.False(Host.RunUntil(() => Hopping, 0.5f));
-        P.SetResumeTheGame(true);
+        ToStart();
+        Host.Run(0.2f);
+        Program.TapButton(UIButtonName.pause);
+        Vector3 at = P.transform.position;
+        var music = SoundManager.Instance.audioSourceBackgroundMusic1;
+        Host.Run(1f);
+        Assert.True(at == P.transform.position && P.allRenderers[0].GetComponentInChildren<Animator>().speed == 0 && !music.isPlaying);
+        Program.TapButton(UIButtonName.resume);
         Host.Step();
-        Assert.True(Hopping);
+        Assert.True(at != P.transform.position && music.isPlaying && Hopping);
         Landed();
         Cubes[8].pleaseTrackRotation = true;
         Cubes[8].GetNextAngle4Way(90, true);
@@ -208,9 +213,9 @@ public class PlayerTests : GameTest
         Assert.False(Moves());
         ToStart();
         Assert.True(Moves());
-        P.SetResumeTheGame(false);
+        Program.TapButton(UIButtonName.pause);
         Assert.False(Moves());
-        P.SetResumeTheGame(true);
+        Program.TapButton(UIButtonName.resume);
         Assert.True(Moves());
         GameOver.Instance.SetGameOver();
         Assert.False(Moves());

@@ -69,6 +69,27 @@ public class TutorialTests : GameTest
         Assert.True(Sounds("MenuLoop"));
     }
 
+    [Theory] // issue 16: the help win's play or the skip ends the tutorial into level 1; a fall shows play again, which gives a new level
+    [InlineData(UIButtonName.playnext)]
+    [InlineData(UIButtonName.skip)]
+    public void TutorialEndsIntoLevelAndPlayAgainFollowsAFall(UIButtonName button)
+    {
+        LoadGame(false);
+        if (button == UIButtonName.playnext) Assert.True(Program.PlayTutorial());
+        Host.Run(1f);
+        Program.TapButton(button);
+        Program.ThroughLoading();
+        Assert.True(PlayerPrefsX.GetBool(GameKey.kprefFirstTimeHelp, false) && !GameKey.isHelpPlayable && !HelpBoolean.instance.h1.activeSelf);
+        var first = PlayerController.Instance;
+        Assert.True(Host.RunUntil(first.IsGameStarted, 4) && GameObject.Find("playagain") == null);
+        Program.PlayLevel(0);
+        Assert.True(GameOver.Instance.IsGameOver());
+        Program.TapButton(UIButtonName.playagain);
+        Program.ThroughLoading();
+        Assert.True(first == null && Host.RunUntil(PlayerController.Instance.IsGameStarted, 4) && !GameOver.Instance.IsGameOver());
+        Assert.Equal("1", PlayerController.Instance.levelText.text);
+    }
+
     [Theory] // a swipe before any prompt or against the shown one, a tap at a swipe prompt or while the dot prompt fills: nothing turns or resumes
     [InlineData("none", true)]
     [InlineData("swipe right", true)]
