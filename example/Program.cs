@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Facebook.Unity;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Object = UnityEngine.Object;
@@ -17,11 +18,8 @@ public static class Program
     public static void Main()
     {
         Scenes.Register();
-        SceneManager.LoadScene(Scenes.Home);
-        Run(2.5f);
-        Say("tap: play");
-        Object.FindObjectOfType<HomeScreenAnimation>().PlayTheGame();
-        RunUntil(() => Host.ActiveScene == Scenes.Game, 20);
+        Say("first launch");
+        Launch();
         if (GameKey.isHelpPlayable)
         {
             PlayTutorial();
@@ -42,7 +40,37 @@ public static class Program
         ThroughLoading();
         PlayLevel(0);
         Run(2f);
+
+        Say("second launch, with what the first one stored");
+        Host.Relaunch();
+        Launch();
+        Run(3f);
+        TapTile(CharacterName.parth);
+        Run(0.5f);
+        Say("the share dialog is cancelled");
+        FB.NextAnswerCancelled = true;
+        TapTile(CharacterName.bot);
+        Run(0.5f);
+        TapTile(CharacterName.bot);
+        Run(0.5f);
+        TapTile(CharacterName.sheep);
+        Run(0.5f);
+        TapTile(CharacterName.mummy);
+        Run(0.5f);
+        TapButton(UIButtonName.playnow);
+        PlayLevel(0);
+        Run(2f);
         Say(Host.Errors.Count == 0 ? "done" : "done, with " + Host.Errors.Count + " script errors");
+    }
+
+    /// <summary>A launch: the home screen, its play button, the loading screen, the Game scene.</summary>
+    public static void Launch()
+    {
+        SceneManager.LoadScene(Scenes.Home);
+        Run(2.5f);
+        Say("tap: play");
+        Object.FindObjectOfType<HomeScreenAnimation>().PlayTheGame();
+        RunUntil(() => Host.ActiveScene == Scenes.Game, 20);
     }
 
     /// <summary>Answers each tutorial prompt: a tap for the dot and the diamond, the swipe it shows.</summary>
@@ -138,6 +166,14 @@ public static class Program
         if (GameObject.Find(name.ToString()) != null) ButtonController.Instance.OnButtonClick(name);
     }
 
+    /// <summary>A tap on a shown character tile of the menu: ButtonController's handler for the tiles.</summary>
+    public static void TapTile(CharacterName name)
+    {
+        Say("tap: tile " + name);
+        var tile = Object.FindObjectsOfType<ScrollButtonScript>().FirstOrDefault(t => t.characterID == name);
+        if (tile != null) ButtonController.Instance.OnCharacterTileClick(tile);
+    }
+
     public static void Tap() { Say("tap"); Host.Tap(ScreenCentre); }
     public static void SwipeDownLeft() { Say("swipe: down-left"); Host.Swipe(ScreenCentre, ScreenCentre + new Vector2(-120, -120)); }
     public static void SwipeDownRight() { Say("swipe: down-right"); Host.Swipe(ScreenCentre, ScreenCentre + new Vector2(120, -120)); }
@@ -203,6 +239,13 @@ public static class Program
             yield return ("paused", player.IsGamePaused().ToString());
             yield return ("game over", GameOver.Instance.IsGameOver().ToString());
         }
+        if (ButtonController.Instance != null && ButtonController.Instance.homeMenu.activeSelf)
+        {
+            yield return ("tiles", string.Join(", ", Scenes.Tiles.Select(t => t.characterID + (t.rendererCube.localPosition.y > 0.25f ? " selected"
+                : t.gPrice.activeSelf ? " locked (" + t.gPrice.GetComponent<TMPro.TextMeshPro>().text + ")" : " unlocked"))));
+        }
+        if (PlayerController.Instance != null)
+            yield return ("character", PlayerController.Instance.allRenderers.FirstOrDefault(r => r.gameObject.activeSelf)?.name);
         yield return ("buttons", string.Join(", ", Enum.GetNames(typeof(UIButtonName)).Where(n => GameObject.Find(n) != null)));
         yield return ("menu cube", string.Join(", ", new[] { "Win", "HelpWin" }.Where(n => GameObject.Find(n) != null)));
     }

@@ -197,6 +197,7 @@ public static class Scenes
             b.menuCubes = menuCubes;
             b.giftUI = Menu("GiftUI", canvas.transform, UIButtonName.giftopen, UIButtonName.giftclose);
             b.pauseMenu = Menu("PauseMenu", canvas.transform, UIButtonName.resume);
+            b.homeMenu = BuildHomeMenu(canvas.transform);
         });
 
         // The level: the first path square, the square prefab and the spawner.
@@ -238,7 +239,6 @@ public static class Scenes
         playerController.cameraControllScript = help.cameraControllScript =
             Add<FollowPlayer>(cam, f => { f.target = player.transform; f.smoothing = 6; });
 
-        BuildTiles();
         if (WithBonusRun) BuildBonusRun(playerController.startCube);
     }
 
@@ -517,9 +517,11 @@ public static class Scenes
     /// <summary>The ten character tiles of the shop, in a row.</summary>
     public static ScrollButtonScript[] Tiles;
 
-    static void BuildTiles()
+    /// <summary>The menu: the character tiles and the play button, hidden until the game shows it.</summary>
+    static GameObject BuildHomeMenu(Transform canvas)
     {
-        var shop = Obj("CharacterTiles", null, new Vector3(0, -50, 0));
+        var menu = Menu("HomeMenu", canvas, UIButtonName.playnow);
+        var shop = Obj("CharacterTiles", menu.transform, new Vector3(0, -50, 0));
         Tiles = new ScrollButtonScript[10];
         for (int i = 0; i < 10; i++)
         {
@@ -534,7 +536,8 @@ public static class Scenes
                 t.characterID = (CharacterName)index;
                 t.price = 100 * (index + 1);
                 t.gPrice = Obj("Price", tile.transform);
-                Add<TextMeshPro>(t.gPrice);
+                // Bot and mummy keep this text: one is had by sharing, the other by inviting.
+                Add<TextMeshPro>(t.gPrice, p => p.text = index == (int)CharacterName.bot ? "Share" : index == (int)CharacterName.mummy ? "Invite" : "");
                 t.characterMesh = Character("Mesh", tile.transform);
                 t.characterMeshDarker = Obj("MeshDarker", tile.transform);
                 t.characterMeshDarker.SetActive(false);
@@ -543,6 +546,7 @@ public static class Scenes
                 t.funnySoundClip = Clip("Funny_" + (CharacterName)index, 1);
             });
         }
+        return menu;
     }
 
     /// <summary>A bonus cube run of four cubes leading onto the first square's start cube.</summary>

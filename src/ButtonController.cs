@@ -1,9 +1,11 @@
 using UnityEngine;
 using DG.Tweening;
+using CodeStage.AntiCheat.ObscuredTypes;
 
 /// <summary>
-/// Menu side of the game scene: the game's buttons by their UIButtonName, the open menu for back,
-/// double-click guard, the gift UI and the menu cubes shown with the win screen.
+/// Menu side of the game scene: the game's buttons by their UIButtonName, the menu and its
+/// character tiles, the open menu for back, double-click guard, the gift UI and the menu cubes shown
+/// with the win screen.
 /// </summary>
 public class ButtonController : MonoBehaviour
 {
@@ -13,6 +15,8 @@ public class ButtonController : MonoBehaviour
 
     public GameObject giftUI;
     public GameObject pauseMenu;
+    // The menu of a launch's first Game scene: the character tiles and the play button.
+    public GameObject homeMenu;
     public GameObject[] menuCubes;
 
     Vector3[] menuCubeScales;
@@ -73,6 +77,11 @@ public class ButtonController : MonoBehaviour
                 PlayerController.Instance.ResumePlayerMove();
                 SoundManager.Instance.UnMutePauseBackgroundMusic();
                 break;
+            case UIButtonName.playnow:
+                GameKey.isFirstTimeShowMenuScreen = false;
+                PlayerController.Instance.currentCharterSelectedScrollScrpit.SetAsNormalBlock(() => homeMenu.SetActive(false));
+                PlayerController.Instance.PlayFromMenu();
+                break;
             case UIButtonName.playagain:
                 SceneTransmit.instnace.SetFadeOut(2);
                 break;
@@ -85,6 +94,70 @@ public class ButtonController : MonoBehaviour
                 PathSwapner.Instance.GiftReference().GetComponent<GiftBoxController>().DestroyWithMove();
                 break;
         }
+    }
+
+    /// <summary>
+    /// The menu shows its character tiles, the selected one raised.
+    /// </summary>
+    public void ShowHomeMenu()
+    {
+        homeMenu.SetActive(true);
+        foreach (ScrollButtonScript tile in homeMenu.GetComponentsInChildren<ScrollButtonScript>())
+        {
+            if ((int)tile.characterID == PlayerController.Instance.GetCurrentPlayerIndex())
+                tile.SetAsSelectCharacter(false, false);
+        }
+    }
+
+    /// <summary>
+    /// A tap on a character tile of the menu: an unlocked character is selected; a locked one is
+    /// bought with diamonds when there are enough, except bot and mummy, had by sharing and by
+    /// inviting.
+    /// </summary>
+    public void OnCharacterTileClick(ScrollButtonScript tile)
+    {
+        int diamonds = ObscuredPrefs.GetInt(GameKey.kprefDiamond, 0);
+
+        if (PlayerPrefsX.GetBoolArray(GameKey.kprefUnlockStatus)[(int)tile.characterID])
+        {
+            SelectCharacter(tile, false);
+        }
+        else if (tile.characterID == CharacterName.bot)
+        {
+            FBManager.Instance.FBShareLink(() => UnlockCharacter(tile, GameKey.kPrefEnableShareCharacter));
+        }
+        else if (tile.characterID == CharacterName.mummy)
+        {
+            FBManager.Instance.FBInviteFriends(() => UnlockCharacter(tile, GameKey.kPrefEnableInviteCharacter));
+        }
+        else if (diamonds >= tile.price)
+        {
+            ObscuredPrefs.SetInt(GameKey.kprefDiamond, diamonds - tile.price);
+            UnlockCharacter(tile, null);
+        }
+        else
+        {
+            tile.NoEnoughPointEffectForPrice();
+        }
+    }
+
+    void UnlockCharacter(ScrollButtonScript tile, string flagKey)
+    {
+        bool[] unlockStatus = PlayerPrefsX.GetBoolArray(GameKey.kprefUnlockStatus);
+        unlockStatus[(int)tile.characterID] = true;
+        PlayerPrefsX.SetBoolArray(GameKey.kprefUnlockStatus, unlockStatus);
+
+        if (flagKey != null)
+            PlayerPrefsX.SetBool(flagKey, true);
+
+        SelectCharacter(tile, true);
+    }
+
+    void SelectCharacter(ScrollButtonScript tile, bool isFirstTimeUnlock)
+    {
+        ObscuredPrefs.SetInt(GameKey.kprefSelectedPlayerNo, (int)tile.characterID);
+        tile.SetAsSelectCharacter(isFirstTimeUnlock, true);
+        PlayerController.Instance.ShowSelectedCharacter();
     }
 
     /// <summary>

@@ -84,6 +84,13 @@ public class PlayerController : MonoBehaviour
         if (GameKey.isHelpPlayable)
             return;
 
+        // A launch's first Game scene waits on its menu, where play begins.
+        if (GameKey.isFirstTimeShowMenuScreen)
+        {
+            ShowMenu();
+            return;
+        }
+
         CommonReset();
     }
 
@@ -103,9 +110,7 @@ public class PlayerController : MonoBehaviour
 
         UpdateOnlyLevleReachedUI(reachedLevel);
 
-        rendered = allRenderers[GetCurrentPlayerIndex()];
-        rendered.gameObject.SetActive(true);
-        animatorC = rendered.gameObject.GetComponentInChildren<Animator>();
+        ShowSelectedCharacter();
 
         PlacePlayerOnStartCube();
 
@@ -120,6 +125,48 @@ public class PlayerController : MonoBehaviour
         SoundManager.Instance.StartBGMusicLoop();
     }
 
+    void ShowMenu()
+    {
+        enableMenuSmokePartical = true;
+        ShowSelectedCharacter();
+        cameraControllScript.ZoomOutOnHomeStart();
+        ButtonController.Instance.ShowHomeMenu();
+    }
+
+    /// <summary>
+    /// The menu's play: the camera zooms in, then the squares are set up as their Start would have
+    /// and the intro starts.
+    /// </summary>
+    public void PlayFromMenu()
+    {
+        enableMenuSmokePartical = false;
+        cameraControllScript.ZoomInOnStartClick(0.5f);
+        Invoke("StartFromMenu", 0.6f);
+    }
+
+    void StartFromMenu()
+    {
+        foreach (PathSelfController square in FindObjectsOfType<PathSelfController>())
+        {
+            square.LoadPathData(true);
+        }
+
+        CommonReset();
+    }
+
+    /// <summary>
+    /// The selected character's renderer is shown on the player, in place of the one shown before.
+    /// </summary>
+    public void ShowSelectedCharacter()
+    {
+        if (rendered != null)
+            rendered.gameObject.SetActive(false);
+
+        rendered = allRenderers[GetCurrentPlayerIndex()];
+        rendered.gameObject.SetActive(true);
+        animatorC = rendered.gameObject.GetComponentInChildren<Animator>();
+    }
+
     void PlacePlayerOnStartCube()
     {
         DOTween.Kill("jump");
@@ -132,6 +179,9 @@ public class PlayerController : MonoBehaviour
     void StartCameraAnimation()
     {
         SoundManager.Instance.PlaySoundMusicOf(SoundName.PlayerStartSoundFX);
+
+        if (GetCurrentPlayerIndex() == 7)
+            rendered.Find("FloatPartical").gameObject.SetActive(true);
 
         PlayPlayerStartAnimation();
 
@@ -152,6 +202,9 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     void Movement()
     {
+        if (GetCurrentPlayerIndex() == 7)
+            rendered.Find("FloatPartical").gameObject.SetActive(false);
+
         cameraControllScript.transform.parent = null;
         camera_Parent.transform.rotation = new Quaternion(0, 0, 0, 0);
 

@@ -16,20 +16,33 @@ public abstract class GameTest : System.IDisposable
         Host.Reset();
         Host.Log = TextWriter.Null;
         Scenes.WithBonusRun = false;
-        GameKey.PlayerLifes = 0;
         IPAdManager.Instance.rewardVideoAvailable = false;
-        PathSwapner.ListSquareSequenceDirection.Clear();
         Scenes.Register();
     }
 
-    /// <summary>Loads the Game scene through the loading screen, with the tutorial won or not yet.</summary>
-    protected static void LoadGame(bool tutorialWon)
+    /// <summary>
+    /// Loads the Game scene through the loading screen as a first launch does: the tutorial plays.
+    /// With the tutorial won, it is skipped and the app launched again, stored data kept: the menu
+    /// shows and zooms out, and its play (unless not asked for) starts the level's intro.
+    /// </summary>
+    protected static void LoadGame(bool tutorialWon, bool play = true)
     {
-        if (tutorialWon) PlayerPrefsX.SetBool(GameKey.kprefFirstTimeHelp, true);
-        GameKey.isFirstTimeShowMenuScreen = !tutorialWon;
+        Launch();
+        if (!tutorialWon) return;
+        Program.TapButton(UIButtonName.skip);
+        Program.ThroughLoading();
+        Host.Relaunch();
+        Launch();
+        if (!play) return;
+        Host.Run(3f);
+        Program.TapButton(UIButtonName.playnow);
+        Assert.True(Host.RunUntil(() => PlayerController.Instance.transform.parent != null, 1));
+    }
+
+    static void Launch()
+    {
         SceneManager.LoadScene(Scenes.Loading);
-        Host.Step();
-        Assert.True(Host.RunUntil(() => Host.ActiveScene == Scenes.Game, 5));
+        Program.ThroughLoading();
         Host.Step();
     }
 

@@ -49,7 +49,7 @@ public class HomeTests : GameTest
     [InlineData(Scenes.Game, false, true)]
     public void SceneStartFadesInOnlyWhenDue(int scene, bool firstMenu, bool fades)
     {
-        if (scene == Scenes.Game) LoadGame(true); else Open(scene, firstMenu);
+        if (scene == Scenes.Game) LoadGame(true, false); else Open(scene, firstMenu);
         var hud = Hud;
         Assert.True(hud.gameObject.activeSelf);
         Host.Run(2.5f);

@@ -18,57 +18,67 @@ public class MenuAndMiscTests : GameTest
     static IReadOnlyList<string> Triggers(ScrollButtonScript t) => t.characterMesh.GetComponentInChildren<Animator>(true).Triggers;
     static bool Playing(AudioClip c) => Object.FindObjectsOfType<AudioSource>().Count(s => s.clip == c && s.isPlaying) == 1;
 
-    // The Game scene with sheep (selected) and bot unlocked.
-    static ScrollButtonScript[] LoadTiles()
-    {
-        PlayerPrefsX.SetBoolArray(GameKey.kprefUnlockStatus, new[] { true, true, false, false, false, false, false, false, false, false });
-        GameKey.isHelpPlayable = false;
-        SceneManager.LoadScene(Scenes.Game);
-        Host.Run(0.3f);
-        return Scenes.Tiles;
-    }
+    static int Diamonds => ObscuredPrefs.GetInt(GameKey.kprefDiamond);
+    static int Selected => ObscuredPrefs.GetInt(GameKey.kprefSelectedPlayerNo);
+    static bool[] Unlocked => PlayerPrefsX.GetBoolArray(GameKey.kprefUnlockStatus);
 
-    [Fact] // tiles start locked, unlocked or selected; a tap selects one (raised, tinted, sound), a second does nothing
-    public void TilesShowStateAndSelectOnTap()
+    [Fact] // issue 17: a later launch opens on the menu: zoomed out, tiles locked or selected (raised), no square set up; play puts the tiles away, zooms in, sets the squares up and starts the level
+    public void LaterLaunchWaitsOnMenuUntilPlay()
     {
-        var t = LoadTiles();
-        var pc = PathController.Instance;
+        LoadGame(true, false);
+        var t = Scenes.Tiles;
+        Host.Run(3f);
+        Assert.Equal(18.8f, Camera.main.orthographicSize, 2);
         Assert.True(t[2].gPrice.activeSelf && t[2].characterMeshDarker.activeSelf && !t[2].characterMesh.activeSelf && !t[2].textMeshName.gameObject.activeSelf);
-        Assert.Equal("300", t[2].gPrice.GetComponent<TMPro.TextMeshPro>().text);
-        Assert.False(t[1].gPrice.activeSelf || t[1].characterMeshDarker.activeSelf || t[1].characterMesh.GetComponentInChildren<Animator>().enabled);
-        Assert.Equal((pc.movableCubeColorPlayerName, "StandBy"), (t[1].textMeshName.color, Triggers(t[1]).Single()));
-        Assert.Equal((Color.white, 0), (t[0].textMeshName.color, Triggers(t[0]).Count));
-        t[0].SetAsSelectCharacter(false, false);
+        Assert.Equal(new[] { "Share", "300", "Invite" }, new[] { t[1], t[2], t[5] }.Select(x => x.gPrice.GetComponent<TMPro.TextMeshPro>().text));
+        Assert.Equal((0.5f, PathController.Instance.movableCubeColor, "MenuStand"), (t[0].rendererCube.localPosition.y, Face(t[0]), Triggers(t[0]).Single()));
+        Assert.True(!PlayerController.Instance.IsGameStarted() && Object.FindObjectsOfType<DiamondCollision>().Length == 0);
+        Program.TapButton(UIButtonName.playnow);
         Host.Run(0.3f);
-        Assert.Equal("MenuStand", Triggers(t[0]).Single());
-        t[1].SetAsSelectCharacter(false, true);
-        Host.Run(0.3f);
-        Assert.Equal((0.5f, pc.movableCubeColor, pc.staticCubeColorPlayerName), (t[1].rendererCube.localPosition.y, Face(t[1]), t[1].textMeshName.color));
-        Assert.Equal((0f, pc.staticCubeColor), (t[0].rendererCube.localPosition.y, Face(t[0])));
-        Assert.True(Playing(t[1].funnySoundClip));
-        t[1].SetAsSelectCharacter(false, true);
-        Host.Run(0.3f);
-        Assert.Equal(new[] { "StandBy", "Bark" }, Triggers(t[1]));
+        Assert.True(!ButtonController.Instance.homeMenu.activeSelf && Camera.main.orthographicSize < 10);
+        Host.Run(0.4f);
+        Assert.Equal(15, Object.FindObjectsOfType<DiamondCollision>().Length);
+        Assert.True(Host.RunUntil(PlayerController.Instance.IsGameStarted, 3.1f));
     }
 
-    [Fact] // the price pulses once with the locked sound, ignoring calls meanwhile; SetAsNormalBlock calls back when the tint ends
-    public void PricePulseAndNormalBlock()
+    [Fact] // a tile tap buys a locked character with enough diamonds (paid, stored, selected, shown on the player); selects an unlocked one, the previous back to normal; with too few pulses the price once and pays nothing
+    public void TileTapBuysSelectsOrRefuses()
     {
-        var t = LoadTiles();
-        var price = t[2].gPrice.transform;
-        t[2].NoEnoughPointEffectForPrice();
+        LoadGame(true, false);
+        ObscuredPrefs.SetInt(GameKey.kprefDiamond, 500);
+        var t = Scenes.Tiles;
+        var pc = PathController.Instance;
+        Host.Run(0.3f);
+        Program.TapTile(CharacterName.parth);
+        Host.Run(0.3f);
+        Assert.Equal((200, 2, true), (Diamonds, Selected, Unlocked[2]));
+        Assert.True(PlayerController.Instance.allRenderers[2].gameObject.activeSelf && !PlayerController.Instance.allRenderers[0].gameObject.activeSelf);
+        Assert.True(t[2].characterMesh.activeSelf && !t[2].characterMeshDarker.activeSelf && t[2].rendererCube.localPosition.y == 0.5f && Playing(t[2].funnySoundClip));
+        Assert.Equal((0f, pc.staticCubeColor, pc.movableCubeColorPlayerName), (t[0].rendererCube.localPosition.y, Face(t[0]), t[0].textMeshName.color));
+        Program.TapTile(CharacterName.sheep);
+        Host.Run(0.3f);
+        Assert.Equal((0, 0.5f, 0f), (Selected, t[0].rendererCube.localPosition.y, t[2].rendererCube.localPosition.y));
+        Program.TapTile(CharacterName.kungkid);
         Host.Run(0.1f);
-        t[2].NoEnoughPointEffectForPrice();
-        Assert.Equal(0.185f, price.localScale.x, 3);
+        Program.TapTile(CharacterName.kungkid);
+        Assert.Equal(0.185f, t[3].gPrice.transform.localScale.x, 3);
         Assert.True(Playing(SoundManager.Instance.musicsAndSounds.CharacterLockedFX));
         Host.Run(0.15f);
-        Assert.Equal(Vector3.one, price.localScale);
-        int calls = 0;
-        t[1].SetAsNormalBlock(() => calls++);
-        Host.Run(0.1f);
-        Assert.Equal(0, calls);
-        Host.Run(0.15f);
-        Assert.Equal((1, PathController.Instance.staticCubeColor), (calls, Face(t[1])));
+        Assert.Equal((Vector3.one, 200, false), (t[3].gPrice.transform.localScale, Diamonds, Unlocked[3]));
+    }
+
+    [Theory] // bot is had by sharing and mummy by inviting: the answer unlocks and selects it and stores its flag; a cancelled one unlocks nothing
+    [InlineData(CharacterName.bot, false)]
+    [InlineData(CharacterName.mummy, false)]
+    [InlineData(CharacterName.bot, true)]
+    public void ShareOrInviteUnlocks(CharacterName who, bool cancelled)
+    {
+        LoadGame(true, false);
+        Host.Run(0.3f);
+        FB.NextAnswerCancelled = cancelled;
+        Program.TapTile(who);
+        string flag = who == CharacterName.bot ? GameKey.kPrefEnableShareCharacter : GameKey.kPrefEnableInviteCharacter;
+        Assert.Equal((!cancelled, !cancelled, cancelled ? 0 : (int)who), (Unlocked[(int)who], PlayerPrefsX.GetBool(flag, false), Selected));
     }
 
     [Fact] // FBManager makes itself once; login, share and invite; cancelled answers call nothing; the overlay pauses time

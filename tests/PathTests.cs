@@ -93,8 +93,8 @@ public class PathTests : GameTest
     [InlineData(3, 0)]
     public void HeartComesOnTheSeventhLevel(int lives, int hearts)
     {
-        GameKey.PlayerLifes = lives;
         LoadGame(true);
+        GameKey.PlayerLifes = lives;
         PlayerController.Instance.minEnemyLevel = 100;
         Swapner.LoadDirectLevel(5);
         Host.Run(0.2f);

@@ -101,8 +101,9 @@ public class PlayerTests : GameTest
     public void PauseHoldsTheHopUntilResumeAndHopsWaitForTurnAndGameOver()
     {
         LoadGame(true);
-        void Landed() => Assert.True(Host.RunUntil(() => P.IsGameStarted() && !Hopping && Time.time > 3.2f, 4));
         ToStart();
+        float start = Time.time;
+        void Landed() => Assert.True(Host.RunUntil(() => !Hopping && Time.time > start + 0.2f, 4));
         Host.Run(0.2f);
         Program.TapButton(UIButtonName.pause);
         Vector3 at = P.transform.position;

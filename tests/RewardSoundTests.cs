@@ -17,9 +17,9 @@ public class RewardSoundTests : GameTest
     [Theory, InlineData(UIButtonName.giftopen), InlineData(UIButtonName.giftclose)]
     public void GiftPausesTheRunUntilOpenedOrClosed(UIButtonName button)
     {
-        GameKey.PlayerLifes = 3;
         IPAdManager.Instance.rewardVideoAvailable = true;
         LoadGame(true);
+        GameKey.PlayerLifes = 3;
         var p = PlayerController.Instance;
         p.nextLeveWithGift = 1;
         p.RestartFromWin();
@@ -65,8 +65,8 @@ public class RewardSoundTests : GameTest
     [Theory, InlineData(3), InlineData(0)]
     public void GiftRewardChoiceByLives(int lives)
     {
-        GameKey.PlayerLifes = lives;
         LoadGame(true);
+        GameKey.PlayerLifes = lives;
         var gifts = Enumerable.Range(0, 6).Select(i => Object.Instantiate(PathController.Instance.giftPref, Vector3.right * i * 3, Quaternion.identity)
             .GetComponent<GiftBoxController>()).ToArray();
         foreach (var g in gifts) g.Play();
@@ -79,14 +79,22 @@ public class RewardSoundTests : GameTest
         Assert.InRange(Diamonds, 5 * (gifts.Length - hearts), 10 * (gifts.Length - hearts));
     }
 
+    // The bonus cube run, in a Game scene loaded again in the same launch: straight into the run.
+    static ExtraBonusLevel LoadBonusRun()
+    {
+        LoadGame(true);
+        Scenes.WithBonusRun = true;
+        SceneManager.LoadScene(Scenes.Game);
+        Host.Run(2 * Host.FrameTime);
+        return ExtraBonusLevel.Instance;
+    }
+
     // Issue 9: the bonus run: start cube, next cube's angle, walked cubes drop, touch back at the end.
     [Fact]
     public void BonusRunCubesFallAndRunEnds()
     {
-        Scenes.WithBonusRun = true;
-        LoadGame(true);
+        var run = LoadBonusRun();
         var p = PlayerController.Instance;
-        var run = ExtraBonusLevel.Instance;
         var cubes = run.bonusLevleCubes;
         Assert.True(p.startCube == cubes[0].transform && p.transform.parent == cubes[0].transform);
         var next = PathSwapner.Instance.previosPath.GetComponent<PathSelfController>().pathsizeListAll[0];
@@ -107,9 +115,7 @@ public class RewardSoundTests : GameTest
     [Fact]
     public void BonusCubeDropsPredecessorOnce()
     {
-        Scenes.WithBonusRun = true;
-        LoadGame(true);
-        var run = ExtraBonusLevel.Instance;
+        var run = LoadBonusRun();
         run.FallDownBonusExtraCubes(run.bonusLevleCubes[2].transform);
         Host.Run(0.3f);
         run.FallDownBonusExtraCubes(run.bonusLevleCubes[2].transform);

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -34,17 +35,40 @@ namespace UnityEngine
 
         public static int ActiveScene { get; private set; } = -1;
 
+        /// <summary>A first launch: as Relaunch, with nothing stored, no scene registered and the random seed 0.</summary>
         public static void Reset()
+        {
+            Relaunch();
+            scenes.Clear(); Errors.Clear();
+            PlayerPrefs.DeleteAll(); Random.InitState(0);
+        }
+
+        /// <summary>
+        /// A new launch of the app: every object goes, kept ones too, and the engine and the scripts'
+        /// static fields start afresh, as in a new process; the registered scenes and what PlayerPrefs
+        /// stored stay.
+        /// </summary>
+        public static void Relaunch()
         {
             building = 0;
             foreach (var go in liveObjects.ToArray()) if (go.transform.parent == null) go.DestroyNow();
             liveObjects.Clear(); destroyQueue.Clear(); invokes.Clear(); coroutines.Clear();
-            pendingWake.Clear(); scenes.Clear(); Errors.Clear();
+            pendingWake.Clear();
             pendingScene = null; pendingAsync = null; ActiveScene = -1;
-            Time.Reset(); Input.Reset(); PlayerPrefs.DeleteAll(); Random.InitState(0);
+            Time.Reset(); Input.Reset();
             DG.Tweening.DOTween.Clear();
             Physics.Clear();
+            foreach (var (field, value) in launchStatics)
+                field.SetValue(null, value == null || value is string || value.GetType().IsValueType ? value : Activator.CreateInstance(value.GetType()));
         }
+
+        // The scripts' static fields as a new process starts them (a collection starts empty), taken
+        // before any script has run; Relaunch puts them back.
+        static readonly List<(FieldInfo, object)> launchStatics = AppDomain.CurrentDomain.GetAssemblies()
+            .Where(a => a.GetReferencedAssemblies().Any(n => n.Name == typeof(Host).Assembly.GetName().Name))
+            .SelectMany(a => a.GetTypes()).Where(t => t.IsSubclassOf(typeof(MonoBehaviour)))
+            .SelectMany(t => { RuntimeHelpers.RunClassConstructor(t.TypeHandle); return t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic); })
+            .Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, f.GetValue(null))).ToList();
 
         public static void RegisterScene(int buildIndex, string name, Action build) => scenes[buildIndex] = (name, build);
         internal static int SceneIndex(string name) => scenes.First(s => s.Value.name == name).Key;
