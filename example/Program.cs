@@ -26,16 +26,17 @@ public static class Program
             TapButton(UIButtonName.playnext);
             ThroughLoading();
         }
-        if (PlayLevel())
+        PlayLevel(120, 5);
+        TapButton(UIButtonName.pause);
+        Run(2f);
+        TapButton(UIButtonName.resume);
+        while (PlayLevel())
         {
             TapButton(UIButtonName.playnext);
             RunUntil(() => !PlayerController.Instance.IsPlayerWin(), 2);
-            PlayLevel(6, 6);
-            TapButton(UIButtonName.pause);
-            Run(2f);
-            TapButton(UIButtonName.resume);
-            PlayLevel(4);
         }
+        if (!GameOver.Instance.IsGameOver()) PlayLevel(0);
+        Run(2f);
         TapButton(UIButtonName.playagain);
         ThroughLoading();
         PlayLevel(0);
@@ -99,8 +100,8 @@ public static class Program
     }
 
     /// <summary>
-    /// The level, played looking ahead for the given seconds (before each hop it swipes until the
-    /// cube ahead will carry the player on), then carelessly (a swipe at each hop), until it is won
+    /// The level, played looking ahead for the given seconds (before each hop it plans its way to the
+    /// next pickup), then carelessly (a swipe at each hop), until it is won
     /// (its win screen shows: true), the game is over or the seconds run out.
     /// </summary>
     public static bool PlayLevel(float lookAhead = 120, float seconds = 120)
@@ -121,21 +122,46 @@ public static class Program
     }
 
     /// <summary>
-    /// The fewest swipes (one down-right for three down-lefts) after which the cube ahead carries the
-    /// player on, to a pickup where it can, and to a bomb only where it must.
+    /// Plans as a player who looks ahead: before each hop swipes may turn the movable cubes (a turn
+    /// is a down-left swipe, three are one down-right). It takes the turns after which the hop lands,
+    /// on no bomb, where the most cubes with a pickup can still be reached, the nearest first.
     /// </summary>
     static void LookAhead(Transform cube)
     {
-        int turns = Enumerable.Range(0, 4).Where(k => Carries(cube, k)).OrderBy(k => Worth(Ahead(cube, k))).FirstOrDefault();
-        if (turns == 3) SwipeDownRight();
-        else for (int i = 0; i < turns; i++) SwipeDownLeft();
+        var ahead = new Dictionary<(Transform, int), Transform>();
+        Transform Next(Transform from, int turns)
+        {
+            if (!ahead.TryGetValue((from, turns), out var next)) ahead[(from, turns)] = next = Ahead(from, turns);
+            return next == null || Worth(next) == 2 ? null : next;
+        }
+        // The cubes with a pickup that can be reached from a hop's landing, and the hops to the nearest.
+        (int, int) Prospect(Transform landing, int turns)
+        {
+            var seen = new HashSet<(Transform, int)> { (landing, turns) };
+            var steps = new Queue<(Transform, int, int)>();
+            steps.Enqueue((landing, turns, 0));
+            var pickups = new HashSet<Transform>();
+            int nearest = int.MaxValue;
+            while (steps.Count > 0)
+            {
+                var (from, turnsSoFar, hops) = steps.Dequeue();
+                if (Worth(from) == 0 && pickups.Add(from)) nearest = Math.Min(nearest, hops);
+                for (int t = 0; t < 4; t++)
+                {
+                    var next = Next(from, t);
+                    if (next != null && seen.Add((next, t))) steps.Enqueue((next, t, hops + 1));
+                }
+            }
+            return (pickups.Count, -nearest);
+        }
+        var moves = Enumerable.Range(0, 4).Where(t => Next(cube, t) != null).ToList();
+        if (moves.Count > 0) Turn(moves.OrderByDescending(t => Prospect(Next(cube, t), t)).First());
     }
 
-    static bool Carries(Transform cube, int turns)
+    static void Turn(int turns)
     {
-        var next = Ahead(cube, turns);
-        var after = next == null ? null : Ahead(next, turns);
-        return after != null && after != cube;
+        if (turns == 3) SwipeDownRight();
+        else for (int i = 0; i < turns; i++) SwipeDownLeft();
     }
 
     static int Worth(Transform cube)
@@ -245,7 +271,12 @@ public static class Program
                 : t.gPrice.activeSelf ? " locked (" + t.gPrice.GetComponent<TMPro.TextMeshPro>().text + ")" : " unlocked"))));
         }
         if (PlayerController.Instance != null)
-            yield return ("character", PlayerController.Instance.allRenderers.FirstOrDefault(r => r.gameObject.activeSelf)?.name);
+        {
+            var character = PlayerController.Instance.allRenderers.FirstOrDefault(r => r.gameObject.activeSelf);
+            yield return ("character", character?.name + " " + character?.GetComponentInChildren<Animator>().Triggers.LastOrDefault());
+        }
+        if (PathSwapner.Instance != null && PathSwapner.Instance.lEnemyController.Count > 0)
+            yield return ("enemies", string.Join(", ", PathSwapner.Instance.lEnemyController.Select(e => (e.animatorC == null ? "hidden" : e.animatorC.GetCurrentAnimatorStateInfo(0).IsName("Float") ? "hopping" : e.animatorC.Triggers.LastOrDefault() ?? "waiting") + (e.gBloodPartical.activeSelf ? ", blood" : ""))));
         yield return ("buttons", string.Join(", ", Enum.GetNames(typeof(UIButtonName)).Where(n => GameObject.Find(n) != null)));
         yield return ("menu cube", string.Join(", ", new[] { "Win", "HelpWin" }.Where(n => GameObject.Find(n) != null)));
     }

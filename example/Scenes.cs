@@ -225,6 +225,8 @@ public static class Scenes
             p.winScreen = win;
             p.levelText = Add<Text>(Obj("LevelText", canvas.transform, null, true));
             p.enemyPref = Enemy();
+            // Bombs come after the first enemy.
+            p.minBombLevel = 6;
             p.winAnimationPositionCorrectionValueArray = Fill(3f);
         });
         Vector3 start = playerController.startCube.position;
@@ -343,8 +345,10 @@ public static class Scenes
     }
 
     /// <summary>
-    /// A path square of side 20: static corners (the intersect sides), unassigned side middles (the
-    /// edge sides, where other squares cross) and movable cubes between, going round anticlockwise.
+    /// A path square of side 20, going round anticlockwise: movable corners (the intersect pieces,
+    /// where a square beside it is entered; the first square's start cube is one), unassigned side
+    /// middles (the edge sides, where other squares cross) and static cubes between, each named by
+    /// the corner it stands next to (the intersect sides).
     /// </summary>
     static GameObject Square(Transform parent, GameObject root = null)
     {
@@ -362,10 +366,11 @@ public static class Scenes
         {
             for (int k = 0; k < 4; k++)
             {
-                var state = k == 0 ? KineticState.Static : k == 2 ? KineticState.UnAsigned : KineticState.AlwaysMoveble;
-                var cube = Cube("Cube" + (side * 4 + k), root.transform, starts[side] + steps[side] * (CubeLength * k), angles[side], k == 0 ? corners[side] : edges[side], state, square);
+                var state = k == 0 ? KineticState.AlwaysMoveble : k == 2 ? KineticState.UnAsigned : KineticState.Static;
+                var dir = k == 1 ? corners[side] : k == 3 ? corners[(side + 1) % 4] : edges[side];
+                var cube = Cube("Cube" + (side * 4 + k), root.transform, starts[side] + steps[side] * (CubeLength * k), angles[side], dir, state, square);
                 square.pathsizeListAll.Add(cube);
-                if (k == 0) square.PathsizeListintersect.Add(cube);
+                if (k == 1 || k == 3) square.PathsizeListintersect.Add(cube);
                 if (k == 2) square.pathsizeList.Add(cube);
             }
         }
@@ -410,6 +415,8 @@ public static class Scenes
             var model = Character("Enemy_" + i, go.transform);
             model.transform.localPosition = new Vector3(0, -2, 0);
             Add<AnimatorScript>(model.transform.GetChild(0).gameObject, a => a.intParticPos = go.transform);
+            // The kill's clip: its hit lands near the end, where the player dies.
+            model.GetComponentInChildren<Animator>().AddEvent("Kill", 0.8f, "DeathHitAnimationComplete");
             model.SetActive(i == 0);
             enemy.player[i] = model;
         }

@@ -335,6 +335,8 @@ public class PlayerController : MonoBehaviour
         SoundManager.Instance.MuteBackgroundMusic();
         SoundManager.Instance.PlaySoundMusicOf(SoundName.LevelFinish);
 
+        EnemiesStandBy();
+
         Invoke("ShowWinScreen", 2.2f);
 
         cameraControllScript.ZoomInOnWin(0.8f);
@@ -355,6 +357,8 @@ public class PlayerController : MonoBehaviour
 
         SoundManager.Instance.MuteBackgroundMusic();
         SoundManager.Instance.PlaySoundMusicOf(SoundName.FallingFX);
+
+        EnemiesStandBy();
 
         cameraControllScript.ZoomInOnFall(0.8f);
 
@@ -388,8 +392,21 @@ public class PlayerController : MonoBehaviour
 
         SoundManager.Instance.PlaySoundMusicOf(sound);
 
+        EnemiesStandBy();
+
         animatorC.SetTrigger(trigger);
         this.transform.DOLocalMoveY(playerHeight, 0.05f, false);
+    }
+
+    /// <summary>
+    /// The run is over: the enemies on the map stop hopping and stand by.
+    /// </summary>
+    void EnemiesStandBy()
+    {
+        foreach (EnemyController enemy in PathSwapner.Instance.lEnemyController)
+        {
+            enemy.PlayPlayerStandByAnimation();
+        }
     }
 
     public void PlayPlayerDeathByEmenyAnimation()

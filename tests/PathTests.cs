@@ -104,7 +104,7 @@ public class PathTests : GameTest
         Assert.Equal(hearts, Cubes().Count(c => Pickup(c) == "Heart"));
     }
 
-    // Overlap hand-over: overlapped cubes go, shared corners join the new square, crossed cubes turn movable.
+    // Overlap hand-over: overlapped cubes go, shared statics join the new square, crossed cubes turn movable.
     [Fact]
     public void OverlappingCubesHandTheirRolesToTheCubeBeneath()
     {

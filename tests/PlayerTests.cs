@@ -15,7 +15,7 @@ public class PlayerTests : GameTest
     static void ToStart() => Assert.True(Host.RunUntil(P.IsGameStarted, 4));
 
     static List<RotationAngleForMovingCubes> Near(RotationAngleForMovingCubes cube) =>
-        cube.pathSelfController.pathsizeListAll.Where(c => c != cube && Vector3.Distance(c.transform.position, cube.transform.position) < 6).ToList();
+        Object.FindObjectsOfType<RotationAngleForMovingCubes>().Where(c => c != cube && Vector3.Distance(c.transform.position, cube.transform.position) < 6).ToList();
 
     static void Face(Transform cube, Vector3 to) => cube.rotation = Quaternion.Euler(0, Mathf.Atan2(cube.position.z - to.z, to.x - cube.position.x) * Mathf.Rad2Deg, 0);
 
@@ -36,7 +36,7 @@ public class PlayerTests : GameTest
         Assert.True(cam.orthographicSize < 3 && !P.IsGameStarted());
         Assert.True(Host.RunUntil(P.IsGameStarted, 3.1f));
         Assert.Equal(18.8f, cam.orthographicSize, 2);
-        Cubes[1].SetStartingAngle(0);
+        Cubes[0].SetStartingAngle(0);
         float camX = cam.transform.position.x;
         Assert.True(Host.RunUntil(() => P.currentPathCube == Cubes[1].transform, 1));
         Assert.True(cam.transform.position.x > camX + 2);
@@ -55,7 +55,7 @@ public class PlayerTests : GameTest
         Assert.Equal(14, balls.Count);
         Assert.True(Program.PlayLevel());
         Assert.All(balls, b => Assert.True(b == null));
-        Assert.True(P.IsPlayerWin() && !Hopping && Turned && ButtonController.Instance.currentOpenMeneForBack == "win");
+        Assert.True(P.IsPlayerWin() && !Hopping && Camera.main.transform.parent == P.camera_Parent.transform && ButtonController.Instance.currentOpenMeneForBack == "win");
         Assert.Equal(P.winAnimationPositionCorrectionValueArray[0], Camera.main.orthographicSize, 2);
         var ads = IPAdManager.Instance.Requests;
         int asked = ads.Count;
@@ -82,7 +82,7 @@ public class PlayerTests : GameTest
     public void ContactTakesPickupByKind(CollectableType kind, string sound, bool gameOver)
     {
         LoadGame(true);
-        Cubes[1].SetStartingAngle(0);
+        Cubes[0].SetStartingAngle(0);
         Cubes[1].SpwanCollectable(kind, false, false);
         var pickup = Cubes[1].collectabelObject;
         ToStart();
@@ -101,6 +101,7 @@ public class PlayerTests : GameTest
     public void PauseHoldsTheHopUntilResumeAndHopsWaitForTurnAndGameOver()
     {
         LoadGame(true);
+        Cubes[0].SetStartingAngle(0);
         ToStart();
         float start = Time.time;
         void Landed() => Assert.True(Host.RunUntil(() => !Hopping && Time.time > start + 0.2f, 4));
@@ -127,7 +128,7 @@ public class PlayerTests : GameTest
     public void TouchTurnsOffOnlyWhenHoppingIntoNothing()
     {
         LoadGame(true);
-        Cubes[1].SetStartingAngle(0);
+        Cubes[0].SetStartingAngle(0);
         var touch = TouchController.Instance;
         bool off = false;
         Assert.True(Host.RunUntil(() => { off |= !touch.enableTouchAtFalling; return P.currentPathCube == Cubes[1].transform; }, 4));
@@ -137,7 +138,7 @@ public class PlayerTests : GameTest
         Assert.True(Hopping && !GameOver.Instance.IsGameOver());
     }
 
-    [Fact] // issue 8: placed by a direct load, shown with the bell, walks and hops, meets the player and kills it
+    [Fact] // issues 8, 18: placed by a direct load, shown with the bell, walks and hops, meets the player and kills it; the kill's event gives the death and the blood
     public void EnemyFromDirectLoadWalksAndKillsThePlayer()
     {
         var e = LoadEnemyLevel();
@@ -166,10 +167,23 @@ public class PlayerTests : GameTest
         Vector3 at = e.transform.position;
         Host.Run(0.5f);
         Assert.Equal(at, e.transform.position);
-        Assert.True(Vector3.Dot(e.transform.right, P.transform.position - at) > 0);
-        model.GetComponentInChildren<AnimatorScript>().DeathHitAnimationComplete();
+        Assert.True(Vector3.Dot(e.transform.right, P.transform.position - at) > 0 && !e.gBloodPartical.activeSelf);
+        Host.Run(0.4f);
         Assert.True(e.gBloodPartical.activeSelf);
         Assert.Contains("Death", P.allRenderers[0].GetComponentInChildren<Animator>().Triggers);
+    }
+
+    [Fact] // issue 18: a fall ends the run, and the enemies on the map stop hopping and stand by
+    public void EnemiesStandByWhenTheRunEndsByAFall()
+    {
+        var e = LoadEnemyLevel();
+        Cubes[0].SetStartingAngle(0);
+        Cubes[1].gameObject.SetActive(false);
+        ToStart();
+        Host.Run(0.3f);
+        Assert.True(e.animatorC.GetCurrentAnimatorStateInfo(0).IsName("Float"));
+        Assert.True(Host.RunUntil(GameOver.Instance.IsGameOver, 1.5f));
+        Assert.True(e.animatorC.GetCurrentAnimatorStateInfo(0).IsName("StandBy"));
     }
 
     [Fact] // the enemy turns back at a gap and walks on into an aligned cube, hiding its pickup there
@@ -183,9 +197,10 @@ public class PlayerTests : GameTest
         var turns = new HashSet<float>();
         Host.RunUntil(() => { turns.Add(Mathf.Round(e.transform.localEulerAngles.y)); return false; }, 2);
         Assert.True(turns.Count == 2 && e.currentPathCube == cube.transform);
-        Face(near[0].transform, cube.transform.position);
-        Assert.True(Host.RunUntil(() => e.currentPathCube == near[0].transform, 2));
-        Assert.True(!Shown(near[0]) && Shown(cube));
+        var next = near.First(c => c.collectabelObject);
+        Face(next.transform, cube.transform.position);
+        Assert.True(Host.RunUntil(() => e.currentPathCube == next.transform, 2));
+        Assert.True(!Shown(next) && Shown(cube));
     }
 
     [Fact] // the map marker shows where a layer-13 collider lies between enemy and player

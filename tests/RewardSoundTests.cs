@@ -26,7 +26,7 @@ public class RewardSoundTests : GameTest
         Host.Step();
         var gift = PathSwapner.Instance.GiftReference().GetComponent<GiftBoxController>();
         var cube = p.startCube.GetComponent<RotationAngleForMovingCubes>().pathSelfController.pathsizeListAll[1];
-        cube.SetStartingAngle(0);
+        p.startCube.GetComponent<RotationAngleForMovingCubes>().SetStartingAngle(0);
         cube.SpwanCollectable(CollectableType.Gift, true, false);
         Assert.True(Host.RunUntil(() => p.pauseOnGiftCollect, 4));
         Assert.True(p.isGiftSpwaned && ButtonController.Instance.giftUI.activeSelf && !TouchController.Instance.enableTouch);

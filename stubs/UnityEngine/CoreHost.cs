@@ -98,6 +98,8 @@ namespace UnityEngine
                     if (Call(mb, "Start", null) is IEnumerator routine) mb.StartCoroutine(routine);
                 }
             foreach (var mb in Behaviours()) if (mb.started && mb.isActiveAndEnabled) Call(mb, "Update", null);
+            foreach (var animator in liveObjects.ToArray().SelectMany(go => go.components.OfType<Animator>()).ToList())
+                if (animator.isActiveAndEnabled) animator.FireEvents();
             foreach (var inv in invokes.Where(i => i.due <= Time.time + 1e-5f).OrderBy(i => i.due).ToList())
             {
                 invokes.Remove(inv);
