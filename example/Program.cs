@@ -18,6 +18,8 @@ public static class Program
     public static void Main()
     {
         Scenes.Register();
+        // The publisher's service offers more games.
+        IPAdManager.Instance.moreGameButtonAvailable = true;
         Say("first launch");
         Launch();
         if (GameKey.isHelpPlayable)
@@ -58,6 +60,11 @@ public static class Program
         Run(0.5f);
         TapTile(CharacterName.mummy);
         Run(0.5f);
+        int asked = IPAdManager.Instance.Requests.Count;
+        TapButton(UIButtonName.moregame);
+        Run(0.2f);
+        TapButton(UIButtonName.moregame);
+        Say("the two taps asked the ad service: " + string.Join(", ", IPAdManager.Instance.Requests.Skip(asked)));
         TapButton(UIButtonName.playnow);
         PlayLevel(0);
         Run(2f);
@@ -185,11 +192,18 @@ public static class Program
         RunUntil(() => Host.ActiveScene == Scenes.Game, 5);
     }
 
-    /// <summary>A tap on a shown button: ButtonController's handler for the UIButtonName it carries.</summary>
+    /// <summary>
+    /// A tap on a shown button: its own script where it has one (the more-games button), else
+    /// ButtonController's handler for the UIButtonName it carries.
+    /// </summary>
     public static void TapButton(UIButtonName name)
     {
         Say("tap: " + name);
-        if (GameObject.Find(name.ToString()) != null) ButtonController.Instance.OnButtonClick(name);
+        var button = GameObject.Find(name.ToString());
+        if (button == null) return;
+        var moreGames = button.GetComponent<MoreGameButtonScript>();
+        if (moreGames != null) moreGames.SHowMoreGameButton();
+        else ButtonController.Instance.OnButtonClick(name);
     }
 
     /// <summary>A tap on a shown character tile of the menu: ButtonController's handler for the tiles.</summary>

@@ -192,6 +192,12 @@ public static class Scenes
         var menuCubes = new[] { Obj("Win"), Obj("HelpWin") };
         foreach (var m in menuCubes) { Renderer(m, StaticMaterial); UiButton(UIButtonName.playnext, m.transform); m.SetActive(false); }
         UiButton(UIButtonName.pause, canvas.transform);
+        Add<MoreGameButtonScript>(UiButton(UIButtonName.moregame, canvas.transform), m =>
+        {
+            m.texturesWithoutNotofication = Frames("MoreGames");
+            m.texturesWithNotofication = Frames("MoreGamesNew");
+        });
+        Add<TakeScreenShot>(Obj("ScreenShot"));
         Add<ButtonController>(Obj("ButtonController"), b =>
         {
             b.menuCubes = menuCubes;
@@ -245,6 +251,14 @@ public static class Scenes
     }
 
     static Texture Blank(string name) => new Texture2D(4, 4) { name = name };
+
+    /// <summary>A button's animation frames: blank sprites.</summary>
+    static List<Sprite> Frames(string name)
+    {
+        var frames = new List<Sprite>();
+        for (int i = 0; i < 3; i++) frames.Add(Sprite.Create((Texture2D)Blank(name + i), new Rect(0, 0, 4, 4), Vector2.zero));
+        return frames;
+    }
 
     static GameObject Prefab(string name, Action<GameObject> build)
     {

@@ -107,39 +107,31 @@ public class MenuAndMiscTests : GameTest
         Assert.Equal(1f, Time.timeScale);
     }
 
-    static List<Sprite> Sprites() => Enumerable.Range(0, 3).Select(i => Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero)).ToList();
-
-    [Fact] // more-games button: frames about six a second while offered (notification frames when one), dimmed and deaf otherwise, double taps ignored
+    [Fact] // the Game scene's more-games button: frames about six a second while offered (notification frames when one), dimmed and deaf otherwise, double taps ignored
     public void MoreGamesButton()
     {
-        Image image = null;
-        MoreGameButtonScript button = null;
-        Host.Build(() =>
-        {
-            image = New<Image>("MoreGames");
-            New<Button>(null, image.gameObject);
-            button = New<MoreGameButtonScript>(null, image.gameObject);
-            (button.texturesWithoutNotofication, button.texturesWithNotofication) = (Sprites(), Sprites());
-            New<ButtonController>("ButtonController").menuCubes = new GameObject[0];
-        });
         var ads = IPAdManager.Instance;
         (ads.moreGameButtonAvailable, ads.hasMoreGameNotification) = (true, false);
+        LoadGame(true, false);
+        var button = Object.FindObjectOfType<MoreGameButtonScript>();
+        var image = button.GetComponent<Image>();
         ads.Requests.Clear();
         var seen = new List<Sprite>();
         for (int f = 0; f < 60; f++) { Host.Step(); if (seen.LastOrDefault() != image.sprite) seen.Add(image.sprite); }
         Assert.InRange(seen.Count, 6, 7);
-        Assert.Equal(seen.Select((s, k) => button.texturesWithoutNotofication[k % 3]), seen);
+        var frames = button.texturesWithoutNotofication;
+        Assert.All(seen.Zip(seen.Skip(1)), p => Assert.Equal((frames.IndexOf(p.First) + 1) % 3, frames.IndexOf(p.Second)));
         ads.hasMoreGameNotification = true;
         Host.Run(0.2f);
         Assert.Equal((true, 1f), (button.texturesWithNotofication.Contains(image.sprite), image.color.a));
-        button.SHowMoreGameButton();
-        button.SHowMoreGameButton();
+        Program.TapButton(UIButtonName.moregame);
+        Program.TapButton(UIButtonName.moregame);
         Assert.Single(ads.Requests, "ShowMoreGames");
         Host.Run(0.6f);
-        button.SHowMoreGameButton();
+        Program.TapButton(UIButtonName.moregame);
         ads.moreGameButtonAvailable = false;
         Host.Run(0.6f);
-        button.SHowMoreGameButton();
+        Program.TapButton(UIButtonName.moregame);
         Assert.Equal((2, 0.6f), (ads.Requests.Count, image.color.a));
     }
 
@@ -150,7 +142,7 @@ public class MenuAndMiscTests : GameTest
         return (Be(16), Be(20), System.Text.Encoding.ASCII.GetString(b, 1, 3));
     }
 
-    [Fact] // a capture writes a PNG of the rect's size, read within the screen; "e" writes the next free screenshotN.png, 3x the screen at width 414, else 2x
+    [Fact] // a capture writes a PNG of the rect's size, read within the screen; "e" in the Game scene writes the next free screenshotN.png, 3x the screen at width 414, else 2x
     public void Screenshots()
     {
         string dir = Directory.CreateTempSubdirectory().FullName, cwd = Directory.GetCurrentDirectory();
@@ -159,11 +151,11 @@ public class MenuAndMiscTests : GameTest
             Directory.SetCurrentDirectory(dir);
             Screen.height = 100;
             File.WriteAllBytes("screenshot1.png", new byte[0]);
+            LoadGame(true, false);
             ScreenshotNow shot = null;
             Host.Build(() =>
             {
                 shot = New<ScreenshotNow>("Shot");
-                New<TakeScreenShot>(null, shot.gameObject);
                 shot.rectT = (RectTransform)shot.transform;
                 shot.rectT.sizeDelta = new Vector2(50, 30);
                 shot.rectT.position = new Vector3(200, 84, 0);
