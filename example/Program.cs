@@ -18,8 +18,9 @@ public static class Program
     public static void Main()
     {
         Scenes.Register();
-        // The publisher's service offers more games.
+        // The publisher's service offers more games and has reward videos.
         IPAdManager.Instance.moreGameButtonAvailable = true;
+        IPAdManager.Instance.rewardVideoAvailable = true;
         Say("first launch");
         Launch();
         if (GameKey.isHelpPlayable)
@@ -118,6 +119,13 @@ public static class Program
         RunUntil(() =>
         {
             var player = PlayerController.Instance;
+            if (player.pauseOnGiftCollect && gift != PathSwapner.Instance.GiftReference())
+            {
+                // The first gift is opened, the next sent away, and so on.
+                gift = PathSwapner.Instance.GiftReference();
+                Run(1f);
+                TapButton(gifts++ % 2 == 0 ? UIButtonName.giftopen : UIButtonName.giftclose);
+            }
             if (player.IsGameStarted() && !player.IsPlayerWin() && player.currentPathCube != seen)
             {
                 seen = player.currentPathCube;
@@ -127,6 +135,9 @@ public static class Program
         }, seconds);
         return GameObject.Find("Win") != null;
     }
+
+    static GameObject gift;
+    static int gifts;
 
     /// <summary>
     /// Plans as a player who looks ahead: before each hop swipes may turn the movable cubes (a turn
@@ -273,6 +284,7 @@ public static class Program
             yield return ("pickups", Object.FindObjectsOfType<DiamondCollision>().GroupBy(d => d.name.Replace("(Clone)", ""))
                 .Select(g => g.Count() + " " + g.Key).DefaultIfEmpty("none").Aggregate((a, b) => a + ", " + b));
             yield return ("diamonds owned", CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt(GameKey.kprefDiamond).ToString());
+            yield return ("lives", GameKey.PlayerLifes.ToString());
             yield return ("game started", player.IsGameStarted().ToString());
             yield return ("player on", player.currentPathCube?.name);
             yield return ("falling", (!TouchController.Instance.enableTouchAtFalling).ToString());

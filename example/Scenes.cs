@@ -191,7 +191,8 @@ public static class Scenes
         var win = Add<WInScreenSript>(Obj("WinScreen"), w => w.rtWinPopUp = popup);
         var menuCubes = new[] { Obj("Win"), Obj("HelpWin") };
         foreach (var m in menuCubes) { Renderer(m, StaticMaterial); UiButton(UIButtonName.playnext, m.transform); m.SetActive(false); }
-        UiButton(UIButtonName.pause, canvas.transform);
+        var pause = UiButton(UIButtonName.pause, canvas.transform);
+        pause.SetActive(false);
         Add<MoreGameButtonScript>(UiButton(UIButtonName.moregame, canvas.transform), m =>
         {
             m.texturesWithoutNotofication = Frames("MoreGames");
@@ -202,6 +203,7 @@ public static class Scenes
         {
             b.menuCubes = menuCubes;
             b.giftUI = Menu("GiftUI", canvas.transform, UIButtonName.giftopen, UIButtonName.giftclose);
+            b.pauseButton = pause;
             b.pauseMenu = Menu("PauseMenu", canvas.transform, UIButtonName.resume);
             b.homeMenu = BuildHomeMenu(canvas.transform);
         });

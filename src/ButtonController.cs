@@ -14,6 +14,8 @@ public class ButtonController : MonoBehaviour
     [HideInInspector] public string currentOpenMeneForBack = "";
 
     public GameObject giftUI;
+    // The pause button shows with the level run, the resume button with the pause menu.
+    public GameObject pauseButton;
     public GameObject pauseMenu;
     // The menu of a launch's first Game scene: the character tiles and the play button.
     public GameObject homeMenu;

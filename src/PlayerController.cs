@@ -5,9 +5,10 @@ using DG.Tweening;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 /// <summary>
-/// The player of the level run, the twin of HelpController. After the 3 s intro it hops cube to cube
-/// along the cube it stands on, lands on the cube found below it or falls off, and ends in the win
-/// screen or game over. It also keeps the level, diamond, life and ball counts.
+/// The player of the level run, the twin of HelpController. A launch's first Game scene waits on its
+/// menu until play; then, after the 3 s intro, it hops cube to cube along the cube it stands on,
+/// lands on the cube found below it or falls off, and ends in the win screen or game over. It also
+/// keeps the level, diamond, life and ball counts.
 /// </summary>
 public class PlayerController : MonoBehaviour
 {
@@ -116,6 +117,7 @@ public class PlayerController : MonoBehaviour
 
         TouchController.Instance.enableTouch = true;
         TouchController.Instance.enableTouchAtFalling = true;
+        ButtonController.Instance.pauseButton.SetActive(true);
 
         Invoke("Movement", 3f);
 
