@@ -49,6 +49,8 @@ public static class Program
         Host.Relaunch();
         Launch();
         Run(3f);
+        TapTile(CharacterName.kungkid);
+        Run(0.5f);
         TapTile(CharacterName.parth);
         Run(0.5f);
         Say("the share dialog is cancelled");
@@ -299,7 +301,7 @@ public static class Program
         if (PlayerController.Instance != null)
         {
             var character = PlayerController.Instance.allRenderers.FirstOrDefault(r => r.gameObject.activeSelf);
-            yield return ("character", character?.name + " " + character?.GetComponentInChildren<Animator>().Triggers.LastOrDefault());
+            yield return ("character", (character?.name + " " + character?.GetComponentInChildren<Animator>().Triggers.LastOrDefault()).Trim());
         }
         if (PathSwapner.Instance != null && PathSwapner.Instance.lEnemyController.Count > 0)
             yield return ("enemies", string.Join(", ", PathSwapner.Instance.lEnemyController.Select(e => (e.animatorC == null ? "hidden" : e.animatorC.GetCurrentAnimatorStateInfo(0).IsName("Float") ? "hopping" : e.animatorC.Triggers.LastOrDefault() ?? "waiting") + (e.gBloodPartical.activeSelf ? ", blood" : ""))));

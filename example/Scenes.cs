@@ -557,7 +557,7 @@ public static class Scenes
             Tiles[i] = Add<ScrollButtonScript>(tile, t =>
             {
                 t.characterID = (CharacterName)index;
-                t.price = 100 * (index + 1);
+                t.price = 10 * index;
                 t.gPrice = Obj("Price", tile.transform);
                 // Bot and mummy keep this text: one is had by sharing, the other by inviting.
                 Add<TextMeshPro>(t.gPrice, p => p.text = index == (int)CharacterName.bot ? "Share" : index == (int)CharacterName.mummy ? "Invite" : "");

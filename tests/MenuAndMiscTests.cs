@@ -30,7 +30,7 @@ public class MenuAndMiscTests : GameTest
         Host.Run(3f);
         Assert.Equal(18.8f, Camera.main.orthographicSize, 2);
         Assert.True(t[2].gPrice.activeSelf && t[2].characterMeshDarker.activeSelf && !t[2].characterMesh.activeSelf && !t[2].textMeshName.gameObject.activeSelf);
-        Assert.Equal(new[] { "Share", "300", "Invite" }, new[] { t[1], t[2], t[5] }.Select(x => x.gPrice.GetComponent<TMPro.TextMeshPro>().text));
+        Assert.Equal(new[] { "Share", "20", "Invite" }, new[] { t[1], t[2], t[5] }.Select(x => x.gPrice.GetComponent<TMPro.TextMeshPro>().text));
         Assert.Equal((0.5f, PathController.Instance.movableCubeColor, "MenuStand"), (t[0].rendererCube.localPosition.y, Face(t[0]), Triggers(t[0]).Single()));
         Assert.True(!PlayerController.Instance.IsGameStarted() && Object.FindObjectsOfType<DiamondCollision>().Length == 0);
         Program.TapButton(UIButtonName.playnow);
@@ -45,13 +45,13 @@ public class MenuAndMiscTests : GameTest
     public void TileTapBuysSelectsOrRefuses()
     {
         LoadGame(true, false);
-        ObscuredPrefs.SetInt(GameKey.kprefDiamond, 500);
+        ObscuredPrefs.SetInt(GameKey.kprefDiamond, 25);
         var t = Scenes.Tiles;
         var pc = PathController.Instance;
         Host.Run(0.3f);
         Program.TapTile(CharacterName.parth);
         Host.Run(0.3f);
-        Assert.Equal((200, 2, true), (Diamonds, Selected, Unlocked[2]));
+        Assert.Equal((5, 2, true), (Diamonds, Selected, Unlocked[2]));
         Assert.True(PlayerController.Instance.allRenderers[2].gameObject.activeSelf && !PlayerController.Instance.allRenderers[0].gameObject.activeSelf);
         Assert.True(t[2].characterMesh.activeSelf && !t[2].characterMeshDarker.activeSelf && t[2].rendererCube.localPosition.y == 0.5f && Playing(t[2].funnySoundClip));
         Assert.Equal((0f, pc.staticCubeColor, pc.movableCubeColorPlayerName), (t[0].rendererCube.localPosition.y, Face(t[0]), t[0].textMeshName.color));
@@ -64,7 +64,7 @@ public class MenuAndMiscTests : GameTest
         Assert.Equal(0.185f, t[3].gPrice.transform.localScale.x, 3);
         Assert.True(Playing(SoundManager.Instance.musicsAndSounds.CharacterLockedFX));
         Host.Run(0.15f);
-        Assert.Equal((Vector3.one, 200, false), (t[3].gPrice.transform.localScale, Diamonds, Unlocked[3]));
+        Assert.Equal((Vector3.one, 5, false), (t[3].gPrice.transform.localScale, Diamonds, Unlocked[3]));
     }
 
     [Theory] // bot is had by sharing and mummy by inviting: the answer unlocks and selects it and stores its flag; a cancelled one unlocks nothing
