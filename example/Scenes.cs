@@ -252,13 +252,13 @@ public static class Scenes
         if (WithBonusRun) BuildBonusRun(playerController.startCube);
     }
 
-    static Texture Blank(string name) => new Texture2D(4, 4) { name = name };
+    static Texture2D Blank(string name) => new Texture2D(4, 4) { name = name };
 
     /// <summary>A button's animation frames: blank sprites.</summary>
     static List<Sprite> Frames(string name)
     {
         var frames = new List<Sprite>();
-        for (int i = 0; i < 3; i++) frames.Add(Sprite.Create((Texture2D)Blank(name + i), new Rect(0, 0, 4, 4), Vector2.zero));
+        for (int i = 0; i < 3; i++) frames.Add(Sprite.Create(Blank(name + i), new Rect(0, 0, 4, 4), Vector2.zero));
         return frames;
     }
 
