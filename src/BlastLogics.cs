@@ -93,6 +93,7 @@ public class BlastLogics : MonoBehaviour
                 {
                     if (Vector3.Distance(HeartTarget, transform.position) <= 3f)
                     {
+                        bStartCollectAnim = false;
                         AfterCollected();
                     }
                 }

@@ -326,7 +326,7 @@ public class HelpController : MonoBehaviour
 
     public void PlayerRotation(int sign)
     {
-        Vector3 jumpPos = new Vector3(0, (transform.rotation.y + 90 * (sign)), 0);
+        Vector3 jumpPos = new Vector3(0, (90 * (sign)), 0);
         this.transform.DOLocalRotate(jumpPos, 0.2f, RotateMode.Fast).SetRelative(true);
     }
 

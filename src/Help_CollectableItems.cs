@@ -65,7 +65,8 @@ public class Help_CollectableItems : MonoBehaviour
 			}
 			else if (base.transform.tag == "gift_help")
 			{
-				base.transform.GetComponentInParent<Help_RotationAngleForMovingCubes>().HideCollectableColourCube(true);
+				// The spawned gift is detached from its cube, so there may be no cube to hide.
+				base.transform.GetComponentInParent<Help_RotationAngleForMovingCubes>()?.HideCollectableColourCube(true);
 				SoundManager.Instance.PlaySoundMusicOf(SoundName.GiftCollectFX);
 				base.GetComponent<GiftBoxController>().Play();
 				HelpBoolean.instance.AfterGiftAnim();

@@ -429,6 +429,8 @@ public class PathSwapner : MonoBehaviour
         {
             //remove near most cube for gift
             RemoveNearMostCubeFromListGiftPossibleCollactabe();
+            // A walked cube that turned movable since can't hold the gift.
+            listPossibleCubesForGift.RemoveAll(c => c.kState != KineticState.Static);
 
 
             if (listPossibleCubesForGift.Count <= 0)

@@ -230,9 +230,7 @@ public class RotationAngleForMovingCubes : MonoBehaviour
 				SetKineticState(KineticState.Movable);
 				SetMovableMaterial();
 				AddInMovableArrayFromMovableCube();
-				// Only currentAngle is set here and the transform is not rotated, so the view
-				// stays as it was until the next turn.
-				currentAngle = angles[UnityEngine.Random.Range (0, angles.Length)];
+				SetStartingAngle(UnityEngine.Random.Range (0, angles.Length));
 			} else {
 				SetKineticState(KineticState.Static);
 				SetStaticMaterial();
@@ -827,9 +825,9 @@ public class RotationAngleForMovingCubes : MonoBehaviour
 		{
 			float cubeAngle = Vector3.Angle(PlayerController.Instance.transform.right, helArrowAnimatedTexture.transform.up);
 
-			// Vector3.Angle is never negative and lies between 0 and 180, so a reversed arrow is
-			// one that points exactly opposite.
-			if(cubeAngle == 180 || cubeAngle == -180)
+			// Vector3.Angle lies between 0 and 180 and turns leave a little float error, so a
+			// reversed arrow is one that points within a degree of opposite.
+			if(cubeAngle > 179)
 			{
 				reversed = true;
 			}

@@ -127,6 +127,7 @@ public class SceneTransmit : MonoBehaviour {
 		isTransistToNextScene = true;
 		iScreenTofade = nextScreen;
 
+		bFadeIn = false;
 		fAlpha = 0f;
 		imgHud.gameObject.SetActive(true);
 		bFadeOut = true;
@@ -142,6 +143,7 @@ public class SceneTransmit : MonoBehaviour {
 	{
 		// This replaces any earlier subscribers, so only this callback is notified.
 		OnFadeOutCompleted = callBack;
+		bFadeIn = false;
 		fAlpha = 0f;
 		isTransistToNextScene = false;
 		imgHud.gameObject.SetActive(true);
@@ -151,6 +153,7 @@ public class SceneTransmit : MonoBehaviour {
 	public void OnlyFadeOutWithoutTransistWin(SceneTransmitDelegate callBack)
 	{
 		OnFadeOutCompleted = callBack;
+		bFadeIn = false;
 		// Alpha already starts at 1, so completion fires on the first Update.
 		fAlpha = 1f;
 		isTransistToNextScene = false;

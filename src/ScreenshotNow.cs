@@ -43,9 +43,7 @@ public class ScreenshotNow : MonoBehaviour {
 
         byte[] bytes = tex.EncodeToPNG();
         Destroy(tex);
-        // Application.dataPath is concatenated without a separator, so the file name is joined
-        // directly onto the folder path.
-        System.IO.File.WriteAllBytes(Application.dataPath + "ScreenShot.png", bytes);
+        System.IO.File.WriteAllBytes(Application.dataPath + "/ScreenShot.png", bytes);
     }
     public void Capture()
     {

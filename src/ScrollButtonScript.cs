@@ -142,8 +142,8 @@ public class ScrollButtonScript : MonoBehaviour {
 		animatorMenuC.enabled = false;
 		characterMesh.SetActive(false);
 
-		// Unlike the unlocked path, this has no null check on characterMeshDarker.
-		characterMeshDarker.SetActive(true);
+		if (characterMeshDarker != null)
+			characterMeshDarker.SetActive(true);
 	}
 
 

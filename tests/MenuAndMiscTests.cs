@@ -67,6 +67,16 @@ public class MenuAndMiscTests : GameTest
         Assert.Equal((Vector3.one, 5, false), (t[3].gPrice.transform.localScale, Diamonds, Unlocked[3]));
     }
 
+    [Fact] // a locked tile set up without a darker mesh still shows locked
+    public void LockedTileWithoutDarkerMesh()
+    {
+        LoadGame(true, false);
+        var tile = Object.Instantiate(Scenes.Tiles[3], Scenes.Tiles[3].transform.parent);
+        tile.characterMeshDarker = null;
+        Host.Step();
+        Assert.True(tile.gPrice.activeSelf && !tile.characterMesh.activeSelf && !tile.textMeshName.gameObject.activeSelf);
+    }
+
     [Theory] // bot is had by sharing and mummy by inviting: the answer unlocks and selects it and stores its flag; a cancelled one unlocks nothing
     [InlineData(CharacterName.bot, false)]
     [InlineData(CharacterName.mummy, false)]
@@ -168,7 +178,7 @@ public class MenuAndMiscTests : GameTest
             Screen.width = 400;
             Host.PressKey("e");
             Host.Step();
-            Assert.Equal((50, 30, "PNG"), Png(Application.dataPath + "ScreenShot.png"));
+            Assert.Equal((50, 30, "PNG"), Png(Path.Combine(dir, "ScreenShot.png")));
             Assert.DoesNotContain("out of bounds", Host.Log.ToString());
             Assert.Equal((1242, 300, "PNG"), Png("screenshot2.png"));
             Assert.Equal((800, 200, "PNG"), Png("screenshot3.png"));
@@ -177,7 +187,6 @@ public class MenuAndMiscTests : GameTest
         {
             (Screen.width, Screen.height) = (414, 896);
             Directory.SetCurrentDirectory(cwd);
-            File.Delete(dir + "ScreenShot.png");
             Directory.Delete(dir, true);
         }
     }

@@ -61,6 +61,19 @@ public class RewardSoundTests : GameTest
         Assert.Contains(S.GetComponents<AudioSource>(), a => Plays(a, S.musicsAndSounds.BackroundLoop));
     }
 
+    // A gift asked for when no cube left for it is static (a walked cube turned movable since): none is picked.
+    [Fact]
+    public void GiftIsNotPutOnACubeThatTurned()
+    {
+        LoadGame(true);
+        var swapner = PathSwapner.Instance;
+        var turned = Object.FindObjectsOfType<RotationAngleForMovingCubes>().First(c => c.kState == KineticState.Movable
+            && Vector3.Distance(c.transform.position, PlayerController.Instance.currentPathCube.position) > 10);
+        swapner.listPossibleCubesForGift.Add(turned);
+        Assert.True(System.Threading.Tasks.Task.Run(() => swapner.SpwanCollecatble(CollectableType.Gift)).Wait(2000));
+        Assert.Null(turned.collectabelObject?.GetComponent<GiftBoxController>());
+    }
+
     // Reward choice: full lives always give diamonds; else hearts too, one life each, paid once.
     [Theory, InlineData(3), InlineData(0)]
     public void GiftRewardChoiceByLives(int lives)
