@@ -70,7 +70,9 @@ public class RewardSoundTests : GameTest
         var turned = Object.FindObjectsOfType<RotationAngleForMovingCubes>().First(c => c.kState == KineticState.Movable
             && Vector3.Distance(c.transform.position, PlayerController.Instance.currentPathCube.position) > 10);
         swapner.listPossibleCubesForGift.Add(turned);
-        Assert.True(System.Threading.Tasks.Task.Run(() => swapner.SpwanCollecatble(CollectableType.Gift)).Wait(2000));
+        var spawn = new System.Threading.Thread(() => swapner.SpwanCollecatble(CollectableType.Gift)) { IsBackground = true };
+        spawn.Start();
+        Assert.True(spawn.Join(2000));
         Assert.Null(turned.collectabelObject?.GetComponent<GiftBoxController>());
     }
 
