@@ -22,7 +22,7 @@ public class MenuAndMiscTests : GameTest
     static int Selected => ObscuredPrefs.GetInt(GameKey.kprefSelectedPlayerNo);
     static bool[] Unlocked => PlayerPrefsX.GetBoolArray(GameKey.kprefUnlockStatus);
 
-    [Fact] // issue 17: a later launch opens on the menu: zoomed out, tiles locked or selected (raised), no square set up; play puts the tiles away, zooms in, sets the squares up and starts the level
+    [Fact] // A later launch opens on the menu: zoomed out, tiles locked or selected (raised), no square set up; play puts the tiles away, zooms in, sets the squares up and starts the level
     public void LaterLaunchWaitsOnMenuUntilPlay()
     {
         LoadGame(true, false);

@@ -22,7 +22,7 @@ public class PathTests : GameTest
         Assert.All(square.pathsizeListAll.Where(c => c != diamond), c => Assert.Equal(c.transform == PlayerController.Instance.startCube ? null : "RubbyBall", Pickup(c)));
     }
 
-    // Job 2: squares set up with materials, angles and rising pickups; a direct load spawns squares and sets the level.
+    // Squares set up with materials, angles and rising pickups; a direct load spawns squares and sets the level.
     [Fact]
     public void LevelPathsAreBuiltAndDirectLoadSetsTheLevel()
     {
@@ -51,7 +51,7 @@ public class PathTests : GameTest
         Assert.True(movable.Select(c => c.currentAngle).Distinct().Count() > 1);
     }
 
-    // Job 3 (first row): a down-left swipe turns every movable cube +90 over 0.1 s; down-right the other way; touch off, none.
+    // A down-left swipe turns every movable cube +90 over 0.1 s; down-right the other way; touch off, none.
     [Theory]
     [InlineData(-120, true, 90)]
     [InlineData(120, true, -90)]

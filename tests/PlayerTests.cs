@@ -27,7 +27,7 @@ public class PlayerTests : GameTest
         return PathSwapner.Instance.lEnemyController[0];
     }
 
-    [Fact] // issue 7: on the start cube, intro zoom, hops with the camera following, fall into game over
+    [Fact] // On the start cube, intro zoom, hops with the camera following, fall into game over
     public void LevelStartsHopsAndFallsIntoGameOver()
     {
         LoadGame(true);
@@ -47,7 +47,7 @@ public class PlayerTests : GameTest
         Assert.True(Mathf.Abs(cam.orthographicSize - 4) < 0.01f && cam.transform.parent == P.camera_Parent.transform && Turned && P.transform.position.y < -10);
     }
 
-    [Fact] // issues 15, 16: real hops take every ball; the last one wins: camera, popup and ad; next, tapped twice, starts level 2 with both squares
+    [Fact] // Real hops take every ball; the last one wins: camera, popup and ad; next, tapped twice, starts level 2 with both squares
     public void LastBallWinsAndNextStartsLevelTwo()
     {
         LoadGame(true);
@@ -97,7 +97,7 @@ public class PlayerTests : GameTest
         Assert.Equal(kind == CollectableType.SkullBomb, GameOver.Instance.IsGameOver() && !Hopping);
     }
 
-    [Fact] // issue 16: pause holds the player mid-hop, its animator and the music, and resume goes on from there; hops wait while a tracked cube turns, and stop at game over
+    [Fact] // Pause holds the player mid-hop, its animator and the music, and resume goes on from there; hops wait while a tracked cube turns, and stop at game over
     public void PauseHoldsTheHopUntilResumeAndHopsWaitForTurnAndGameOver()
     {
         LoadGame(true);
@@ -138,7 +138,7 @@ public class PlayerTests : GameTest
         Assert.True(Hopping && !GameOver.Instance.IsGameOver());
     }
 
-    [Fact] // issues 8, 18: placed by a direct load, shown with the bell, walks and hops, meets the player and kills it; the kill's event gives the death and the blood
+    [Fact] // Placed by a direct load, shown with the bell, walks and hops, meets the player and kills it; the kill's event gives the death and the blood
     public void EnemyFromDirectLoadWalksAndKillsThePlayer()
     {
         var e = LoadEnemyLevel();
@@ -173,7 +173,7 @@ public class PlayerTests : GameTest
         Assert.Contains("Death", P.allRenderers[0].GetComponentInChildren<Animator>().Triggers);
     }
 
-    [Fact] // issue 18: a fall ends the run, and the enemies on the map stop hopping and stand by
+    [Fact] // A fall ends the run, and the enemies on the map stop hopping and stand by
     public void EnemiesStandByWhenTheRunEndsByAFall()
     {
         var e = LoadEnemyLevel();

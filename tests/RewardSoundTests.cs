@@ -12,7 +12,7 @@ public class RewardSoundTests : GameTest
     static bool Plays(AudioSource a, AudioClip c) => a.isPlaying && a.clip == c;
     static Transform Render(GameObject cube) => cube.GetComponent<RotationAngleForMovingCubes>().cubeRenderer.transform;
 
-    // Issues 9 and 15: a level-2 gift taken pauses the run with its UI; open asks for the reward video, shows the
+    // A level-2 gift taken pauses the run with its UI; open asks for the reward video, shows the
     // diamond at full lives and pays once; close sends the box away; either hands back control and lets the next gift come.
     [Theory, InlineData(UIButtonName.giftopen), InlineData(UIButtonName.giftclose)]
     public void GiftPausesTheRunUntilOpenedOrClosed(UIButtonName button)
@@ -104,7 +104,7 @@ public class RewardSoundTests : GameTest
         return ExtraBonusLevel.Instance;
     }
 
-    // Issue 9: the bonus run: start cube, next cube's angle, walked cubes drop, touch back at the end.
+    // The bonus run: start cube, next cube's angle, walked cubes drop, touch back at the end.
     [Fact]
     public void BonusRunCubesFallAndRunEnds()
     {
@@ -139,7 +139,7 @@ public class RewardSoundTests : GameTest
         Assert.Equal(0f, Render(run.bonusLevleCubes[3]).localPosition.y, 2);
     }
 
-    // Issue 10: music fades in, effects follow the character, music pauses and mutes, a second manager goes.
+    // Music fades in, effects follow the character, music pauses and mutes, a second manager goes.
     [Fact]
     public void SoundsFollowCharacterSourcesAndMusic()
     {

@@ -69,7 +69,7 @@ public class TutorialTests : GameTest
         Assert.True(Sounds("MenuLoop"));
     }
 
-    [Theory] // issue 16: the help win's play or the skip ends the tutorial into level 1; a fall shows play again, which gives a new level
+    [Theory] // The help win's play or the skip ends the tutorial into level 1; a fall shows play again, which gives a new level
     [InlineData(UIButtonName.playnext)]
     [InlineData(UIButtonName.skip)]
     public void TutorialEndsIntoLevelAndPlayAgainFollowsAFall(UIButtonName button)
