@@ -121,7 +121,7 @@ public class HelpController : MonoBehaviour
     {
         SoundManager.Instance.PlaySoundMusicOf(SoundName.PlayerStartSoundFX);
 
-		if (GetCurrentPlayerIndex() == 7) {
+		if (GetCurrentPlayerIndex() == (int)CharacterName.goddy) {
 			rendered.Find("FloatPartical").gameObject.SetActive (true);
 		}
 
@@ -152,7 +152,7 @@ public class HelpController : MonoBehaviour
 
     void Movement()
     {
-		if (GetCurrentPlayerIndex () == 7) {
+		if (GetCurrentPlayerIndex () == (int)CharacterName.goddy) {
 			rendered.Find ("FloatPartical").gameObject.SetActive (false);
 		}
 
@@ -167,9 +167,6 @@ public class HelpController : MonoBehaviour
         {
             cube_Index = cubes.Length;
         }
-
-        Vector3 position = cubes[cube_Index].transform.localPosition;
-        position.y += 1.7f;
 
         Vector3 jumpPos = new Vector3(1f, 0.871f, 0);
 
@@ -244,14 +241,14 @@ public class HelpController : MonoBehaviour
 
     void PuaseAtHelp_1_1()
     {
-        DG.Tweening.DOTween.Pause("jump");
+        DOTween.Pause("jump");
 		animatorC.speed = 0f;
         RubbyBallAnimation();
     }
 
     void PuaseAtHelp_1_2()
     {
-        DG.Tweening.DOTween.Pause("jump");
+        DOTween.Pause("jump");
 		animatorC.speed = 0f;
     }
 
@@ -261,7 +258,7 @@ public class HelpController : MonoBehaviour
         {
             if (help_1_1 == true || help_1_2 == true)
             {
-                DG.Tweening.DOTween.Play("jump");
+                DOTween.Play("jump");
 				animatorC.speed = animatorSpeed;
 
                 help_1_1 = false;
@@ -275,26 +272,26 @@ public class HelpController : MonoBehaviour
 
     void PuaseAtHelp_2_1()
     {
-        DG.Tweening.DOTween.Pause("jump");
+        DOTween.Pause("jump");
 		animatorC.speed = 0f;
         DiamondBallAnimation();
     }
 
     void PuaseAtHelp_2_1_2()
     {
-        DG.Tweening.DOTween.Pause("jump");
+        DOTween.Pause("jump");
 		animatorC.speed = 0f;
     }
 
     void PuaseAtHelp_2_1_3()
     {
-        DG.Tweening.DOTween.Pause("jump");
+        DOTween.Pause("jump");
 		animatorC.speed = 0f;
     }
 
     void PuaseAtHelp_2_2()
     {
-        DG.Tweening.DOTween.Pause("jump");
+        DOTween.Pause("jump");
 		animatorC.speed = 0f;
     }
 
@@ -326,8 +323,8 @@ public class HelpController : MonoBehaviour
 
     public void PlayerRotation(int sign)
     {
-        Vector3 jumpPos = new Vector3(0, (90 * (sign)), 0);
-        this.transform.DOLocalRotate(jumpPos, 0.2f, RotateMode.Fast).SetRelative(true);
+        Vector3 turn = new Vector3(0, 90 * sign, 0);
+        this.transform.DOLocalRotate(turn, 0.2f, RotateMode.Fast).SetRelative(true);
     }
 
     void Update()
@@ -547,33 +544,32 @@ public class HelpController : MonoBehaviour
         if (direction == -180)
             direction = 180;
 
-        float __angle = CameraRotationValue(direction);
+        float cameraAngle = CameraRotationValue(direction);
 
-        _rot = __angle < -180 ? -_rot : _rot;
+        _rot = cameraAngle < -180 ? -_rot : _rot;
 
-        float angle = __angle + _rot;
+        float angle = cameraAngle + _rot;
 
-        Vector3 jumpPos = new Vector3(0, angle, 0);
-        camera_Parent.transform.DORotate(jumpPos, rotationTime, RotateMode.Fast).SetEase(Ease.Linear);
+        Vector3 rotation = new Vector3(0, angle, 0);
+        camera_Parent.transform.DORotate(rotation, rotationTime, RotateMode.Fast).SetEase(Ease.Linear);
 
     }
 
-    float CameraRotationValue(float __angle)
+    float CameraRotationValue(float direction)
     {
-        float val = Mathf.Sign(__angle);
+        float val = Mathf.Sign(direction);
 
         val = val == -1f ? 1 : -1;
 
-        return -135.5f + Mathf.Abs(__angle) * val;
+        return -135.5f + Mathf.Abs(direction) * val;
     }
 
     float PlayerDirectionSide()
     {
-        Vector3 __playerFWd = transform.right;
-        Vector3 v = Vector3.right;
-        float sign = (v.z > __playerFWd.z) ? -1.0f : 1.0f;
+        Vector3 playerForward = transform.right;
+        float sign = (Vector3.right.z > playerForward.z) ? -1.0f : 1.0f;
 
-        float angle = Vector3.Angle(__playerFWd, Vector3.right) * sign;
+        float angle = Vector3.Angle(playerForward, Vector3.right) * sign;
         angle = Mathf.Round(angle);
 
         return angle;
@@ -598,7 +594,7 @@ public class HelpController : MonoBehaviour
 
     public void DeadAnimation()
     {
-        DG.Tweening.DOTween.Pause("jump");
+        DOTween.Pause("jump");
 		animatorC.SetTrigger("StandBy");
 
         this.transform.DOLocalMoveY(0.871f, 0.05f, false);
@@ -607,7 +603,7 @@ public class HelpController : MonoBehaviour
     public void AfterGiftAnim()
     {
 		animatorC.speed = animatorSpeed;
-        DG.Tweening.DOTween.Play("jump");
+        DOTween.Play("jump");
     }
 
     public void PlayPlayerExplodeAnimation()
@@ -623,7 +619,7 @@ public class HelpController : MonoBehaviour
 
     public void HelpHeartAnimPuasePlayer()
     {
-        DG.Tweening.DOTween.Pause("jump");
+        DOTween.Pause("jump");
 
 		HelpBoolean.instance.helpController.animatorC.speed = 0f;
     }
@@ -636,7 +632,7 @@ public class HelpController : MonoBehaviour
 
     void HelpAnimPlayPlayer()
     {
-        DG.Tweening.DOTween.Play("jump");
+        DOTween.Play("jump");
 		HelpBoolean.instance.helpController.animatorC.speed = animatorSpeed;
     }
 }

@@ -182,7 +182,7 @@ public class PlayerController : MonoBehaviour
     {
         SoundManager.Instance.PlaySoundMusicOf(SoundName.PlayerStartSoundFX);
 
-        if (GetCurrentPlayerIndex() == 7)
+        if (GetCurrentPlayerIndex() == (int)CharacterName.goddy)
             rendered.Find("FloatPartical").gameObject.SetActive(true);
 
         PlayPlayerStartAnimation();
@@ -204,7 +204,7 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     void Movement()
     {
-        if (GetCurrentPlayerIndex() == 7)
+        if (GetCurrentPlayerIndex() == (int)CharacterName.goddy)
             rendered.Find("FloatPartical").gameObject.SetActive(false);
 
         cameraControllScript.transform.parent = null;
@@ -616,32 +616,31 @@ public class PlayerController : MonoBehaviour
         if (direction == -180)
             direction = 180;
 
-        float __angle = CameraRotationValue(direction);
+        float cameraAngle = CameraRotationValue(direction);
 
-        _rot = __angle < -180 ? -_rot : _rot;
+        _rot = cameraAngle < -180 ? -_rot : _rot;
 
-        float angle = __angle + _rot;
+        float angle = cameraAngle + _rot;
 
-        Vector3 jumpPos = new Vector3(0, angle, 0);
-        camera_Parent.transform.DORotate(jumpPos, rotationTime, RotateMode.Fast).SetEase(Ease.Linear);
+        Vector3 rotation = new Vector3(0, angle, 0);
+        camera_Parent.transform.DORotate(rotation, rotationTime, RotateMode.Fast).SetEase(Ease.Linear);
     }
 
-    float CameraRotationValue(float __angle)
+    float CameraRotationValue(float direction)
     {
-        float val = Mathf.Sign(__angle);
+        float val = Mathf.Sign(direction);
 
         val = val == -1f ? 1 : -1;
 
-        return -135.5f + Mathf.Abs(__angle) * val;
+        return -135.5f + Mathf.Abs(direction) * val;
     }
 
     float PlayerDirectionSide()
     {
-        Vector3 __playerFWd = transform.right;
-        Vector3 v = Vector3.right;
-        float sign = (v.z > __playerFWd.z) ? -1.0f : 1.0f;
+        Vector3 playerForward = transform.right;
+        float sign = (Vector3.right.z > playerForward.z) ? -1.0f : 1.0f;
 
-        float angle = Vector3.Angle(__playerFWd, Vector3.right) * sign;
+        float angle = Vector3.Angle(playerForward, Vector3.right) * sign;
         angle = Mathf.Round(angle);
 
         return angle;
