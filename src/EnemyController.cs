@@ -121,11 +121,11 @@ public class EnemyController : MonoBehaviour
                     currentPathCube.GetComponent<RotationAngleForMovingCubes>().HideCollectableObjectOnEnemyNearBy();
 
                     Vector3 direction = currentPathCube.transform.right;
-                    Vector3 directionEnemyToPlayer = currentPathCube.position - transform.position;
-                    float scalerCurrentPath4 = Vector3.Dot(direction, directionEnemyToPlayer);
+                    Vector3 directionEnemyToCube = currentPathCube.position - transform.position;
+                    float centreAhead = Vector3.Dot(direction, directionEnemyToCube);
                     // Faces 0 when the cube centre lies ahead along the cube's right axis,
                     // otherwise 180, so it heads toward the centre.
-                    if (scalerCurrentPath4 > 0)
+                    if (centreAhead > 0)
                     {
                         angle = 0;
                     }
@@ -152,7 +152,6 @@ public class EnemyController : MonoBehaviour
         transform.localPosition += right * Time.deltaTime * speed;
 
 
-        float posZ = transform.localPosition.z;
         
         // Pulls local z back toward 0 at the same speed, clamped so it never overshoots past the
         // centre line.
@@ -177,9 +176,7 @@ public class EnemyController : MonoBehaviour
             transform.localPosition = localPosition;
         }
 
-        {
-            JumpTween();
-        }
+        JumpTween();
 
         //map blinking
         Vector3 direction_mp = PlayerController.Instance.transform.position - transform.position;
@@ -234,22 +231,20 @@ public class EnemyController : MonoBehaviour
         if (Vector3.Distance(transform.position, PlayerController.Instance.transform.position) <= distMin)
         {
             Vector3 direction = currentPathCube.transform.right;
-            Vector3 directionEnemyToPlayer = currentPathCube.position - transform.position;
-            float scalerCurrentPath4 = Vector3.Dot(direction, directionEnemyToPlayer);
+            Vector3 directionEnemyToCube = currentPathCube.position - transform.position;
+            float centreAhead = Vector3.Dot(direction, directionEnemyToCube);
 
             //change angle and move on correct path
             {
-                Vector3 rayCastPlayerDist = PlayerController.Instance.transform.position - transform.position;
-                Vector3 nearEnemyR = transform.right;
-                Vector3 nearEnemyRn = -transform.right;
-                float rplrElemX03 = Vector3.Angle(rayCastPlayerDist, nearEnemyR);
-                float rplrElemX03N = Vector3.Angle(rayCastPlayerDist, nearEnemyRn);
+                Vector3 directionToPlayer = PlayerController.Instance.transform.position - transform.position;
+                float angleToFront = Vector3.Angle(directionToPlayer, transform.right);
+                float angleToBack = Vector3.Angle(directionToPlayer, -transform.right);
 
                 // Turns only when the player is closer in angle to the enemy's back than to its
                 // front.
-                if (Mathf.Abs(rplrElemX03N) < Mathf.Abs(rplrElemX03))
+                if (Mathf.Abs(angleToBack) < Mathf.Abs(angleToFront))
                 {
-                    if (scalerCurrentPath4 > 0)
+                    if (centreAhead > 0)
                     {
                         angle = 0;
                     }
@@ -287,12 +282,12 @@ public class EnemyController : MonoBehaviour
     public void RotateEnemyAtNoCube()
     {
         Vector3 direction = currentPathCube.transform.right;
-        Vector3 directionEnemyToPlayer = currentPathCube.position - transform.position;
+        Vector3 directionEnemyToCube = currentPathCube.position - transform.position;
 
-        float scalerCurrentPath34 = Vector3.Dot(direction, directionEnemyToPlayer);
+        float centreAhead = Vector3.Dot(direction, directionEnemyToCube);
 
         float angle = 0;
-        if (scalerCurrentPath34 > 0)
+        if (centreAhead > 0)
         {
             angle = 0;
         }
@@ -325,7 +320,7 @@ public class EnemyController : MonoBehaviour
         float value = posX * maxJumpHight / 2.0f;
         maxJumpHight_Temp -= value;
 
-        float scalerValue = maxJumpHight_Temp * Mathf.Sin((value / 1.0f) * (Mathf.PI / 2.0f));
+        float scalerValue = maxJumpHight_Temp * Mathf.Sin(value * (Mathf.PI / 2.0f));
         if (scalerValue > maxJumpHight/2.0f)
         {
             scalerValue = maxJumpHight / 2.0f;
