@@ -26,20 +26,20 @@ public class Help_CollectableItems : MonoBehaviour
 		if (dStartCollectDiamondAnim)
 		{
 			// Detached so the parent cube's rotation no longer carries the pickup while it flies.
-			base.transform.parent = null;
+			transform.parent = null;
 			// The icon's position is taken as screen coordinates and mapped into world space
 			// through the UI camera.
-			Vector3 a = PathController.Instance.uiCamera.ScreenToWorldPoint(PathController.Instance.diamondIconRef.transform.position);
-			Vector3 b = base.transform.position + (a - base.transform.position).normalized * Time.deltaTime * 800f;
-			base.transform.DOMove(b, Time.deltaTime);
+			Vector3 iconPosition = PathController.Instance.uiCamera.ScreenToWorldPoint(PathController.Instance.diamondIconRef.transform.position);
+			Vector3 nextPosition = transform.position + (iconPosition - transform.position).normalized * Time.deltaTime * 800f;
+			transform.DOMove(nextPosition, Time.deltaTime);
 		}
 		else if (bStartCollectHeartAnim)
 		{
-			base.transform.parent = null;
-			Vector3 a2 = PathController.Instance.uiCamera.ScreenToWorldPoint(PathController.Instance.heartIconRef.transform.position);
+			transform.parent = null;
+			Vector3 heartIconPosition = PathController.Instance.uiCamera.ScreenToWorldPoint(PathController.Instance.heartIconRef.transform.position);
 			// This branch moves tHeart, not this object.
-			Vector3 b2 = tHeart.position + (a2 - tHeart.position).normalized * Time.deltaTime * 800f;
-			tHeart.DOMove(b2, Time.deltaTime);
+			Vector3 nextHeartPosition = tHeart.position + (heartIconPosition - tHeart.position).normalized * Time.deltaTime * 800f;
+			tHeart.DOMove(nextHeartPosition, Time.deltaTime);
 		}
 	}
 
@@ -52,9 +52,9 @@ public class Help_CollectableItems : MonoBehaviour
 	{
 		if (other.gameObject.layer == 10)
 		{
-			if (base.transform.tag == "skullbomb_help")
+			if (transform.tag == "skullbomb_help")
 			{
-				base.transform.GetComponentInParent<Help_RotationAngleForMovingCubes>().HideCollectableColourCube(true);
+				transform.GetComponentInParent<Help_RotationAngleForMovingCubes>().HideCollectableColourCube(true);
 				HelpBoolean.instance.DeadAnimation();
 				// The camera zooms to size 4 over 0.3 s, and the blast starts only after the zoom
 				// completes.
@@ -63,18 +63,18 @@ public class Help_CollectableItems : MonoBehaviour
 					BombBlastAmination();
 				});
 			}
-			else if (base.transform.tag == "gift_help")
+			else if (transform.tag == "gift_help")
 			{
 				// The spawned gift is detached from its cube, so there may be no cube to hide.
-				base.transform.GetComponentInParent<Help_RotationAngleForMovingCubes>()?.HideCollectableColourCube(true);
+				transform.GetComponentInParent<Help_RotationAngleForMovingCubes>()?.HideCollectableColourCube(true);
 				SoundManager.Instance.PlaySoundMusicOf(SoundName.GiftCollectFX);
-				base.GetComponent<GiftBoxController>().Play();
+				GetComponent<GiftBoxController>().Play();
 				HelpBoolean.instance.AfterGiftAnim();
 				Invoke("HeartAnim", 0.4f);
 			}
-			else if (base.transform.tag == "diamond_help")
+			else if (transform.tag == "diamond_help")
 			{
-				base.transform.GetComponentInParent<Help_RotationAngleForMovingCubes>().HideCollectableColourCube(true);
+				transform.GetComponentInParent<Help_RotationAngleForMovingCubes>().HideCollectableColourCube(true);
 				SoundManager.Instance.PlaySoundMusicOf(SoundName.DianondColllectFX);
 				dStartCollectDiamondAnim = true;
 				// The diamond flies for 0.5 s before it is destroyed.
@@ -96,7 +96,7 @@ public class Help_CollectableItems : MonoBehaviour
 		// destroyed with it 1.5 s later.
 		gBlastPartical.transform.parent = null;
 		HelpBoolean.instance.PlayPlayerExplodeAnimation();
-		base.transform.DOScale(0f, 0.2f);
+		transform.DOScale(0f, 0.2f);
 		Invoke("CollectCalculation", 0.5f);
 	}
 
@@ -121,6 +121,6 @@ public class Help_CollectableItems : MonoBehaviour
 		{
 			UnityEngine.Object.Destroy(gBlastPartical.gameObject);
 		}
-		UnityEngine.Object.Destroy(base.gameObject);
+		UnityEngine.Object.Destroy(gameObject);
 	}
 }

@@ -13,18 +13,16 @@ public class Help_RotationAngleForMovingCubes : MonoBehaviour
 
 	public void OnMySwipeRight()
 	{
-		float y = base.transform.rotation.y;
+		float y = transform.rotation.y;
 		y = Mathf.Round(y);
-		float num = 0f;
-		num = 90f;
-		Vector3 endValue = new Vector3(0f, y + num, 0f);
+		Vector3 endValue = new Vector3(0f, y + 90f, 0f);
 		// Rounds Y to the nearest multiple of 10. For example, 90.4 becomes 9.04, then 9, then 90.
 		endValue.y /= 10f;
 		endValue.y = Mathf.Round(endValue.y);
 		endValue.y *= 10f;
 		// SetRelative adds endValue to the current rotation. Touch is re-enabled 0.4 s after the
 		// 0.1 s turn completes.
-		base.transform.DORotate(endValue, 0.1f).SetRelative().OnComplete(delegate
+		transform.DORotate(endValue, 0.1f).SetRelative().OnComplete(delegate
 		{
 			Invoke("PlayAtHelp_1", 0.4f);
 		});
@@ -38,14 +36,12 @@ public class Help_RotationAngleForMovingCubes : MonoBehaviour
 
 	public void OnMySwipeLeft()
 	{
-		float y = base.transform.rotation.y;
-		float num = 0f;
-		num = 90f;
-		Vector3 endValue = new Vector3(0f, y - num, 0f);
+		float y = transform.rotation.y;
+		Vector3 endValue = new Vector3(0f, y - 90f, 0f);
 		endValue.y /= 10f;
 		endValue.y = Mathf.Round(endValue.y);
 		endValue.y *= 10f;
-		base.transform.DORotate(endValue, 0.1f).SetRelative().OnComplete(delegate
+		transform.DORotate(endValue, 0.1f).SetRelative().OnComplete(delegate
 		{
 			Invoke("PlayAtHelp_1", 0.4f);
 		});
@@ -53,15 +49,15 @@ public class Help_RotationAngleForMovingCubes : MonoBehaviour
 
 	public void SpwanCollectableRubbyBall()
 	{
-		GameObject obj = UnityEngine.Object.Instantiate(HelpBoolean.instance.rubbyBallPref, Vector3.zero, Quaternion.identity);
-		obj.transform.parent = base.transform;
+		GameObject obj = Instantiate(HelpBoolean.instance.rubbyBallPref, Vector3.zero, Quaternion.identity);
+		obj.transform.parent = transform;
 		obj.transform.localPosition = Vector3.up * 1f;
 	}
 
 	public void SpwanCollectableDiamond()
 	{
-		GameObject obj = UnityEngine.Object.Instantiate(HelpBoolean.instance.diamondPref, Vector3.zero, Quaternion.identity);
-		obj.transform.parent = base.transform;
+		GameObject obj = Instantiate(HelpBoolean.instance.diamondPref, Vector3.zero, Quaternion.identity);
+		obj.transform.parent = transform;
 		obj.transform.localPosition = Vector3.up * 0.92f;
 	}
 
@@ -71,15 +67,15 @@ public class Help_RotationAngleForMovingCubes : MonoBehaviour
 
 	public void SpwanActualCollectableSkullBomb()
 	{
-		GameObject obj = UnityEngine.Object.Instantiate(HelpBoolean.instance.skullBombPref, Vector3.zero, Quaternion.identity);
-		obj.transform.parent = base.gameObject.transform;
+		GameObject obj = Instantiate(HelpBoolean.instance.skullBombPref, Vector3.zero, Quaternion.identity);
+		obj.transform.parent = transform;
 		obj.transform.localPosition = Vector3.up * 1.045f;
 	}
 
 	public void SpwanCollectableGift()
 	{
-		GameObject obj = UnityEngine.Object.Instantiate(HelpBoolean.instance.giftPref, Vector3.zero, Quaternion.identity);
-		obj.transform.parent = base.gameObject.transform;
+		GameObject obj = Instantiate(HelpBoolean.instance.giftPref, Vector3.zero, Quaternion.identity);
+		obj.transform.parent = transform;
 		obj.transform.localPosition = Vector3.up * 0.753f;
 		// Parented only to take the local offset, then detached so later cube turns leave the gift
 		// in place.
@@ -92,7 +88,7 @@ public class Help_RotationAngleForMovingCubes : MonoBehaviour
 	/// </summary>
 	public void HideCollectableColourCube(bool iswithaAnimation)
 	{
-		if (!(CollectableColourCube == null))
+		if (CollectableColourCube != null)
 		{
 			if (iswithaAnimation)
 			{

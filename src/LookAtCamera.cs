@@ -5,9 +5,9 @@ public class LookAtCamera : MonoBehaviour
 	private void Update()
 	{
 		// Copies the camera rotation, then clears local X tilt so the object stays upright.
-		base.transform.rotation = Camera.main.transform.rotation;
-		Vector3 eulerAngles = base.transform.localRotation.eulerAngles;
+		transform.rotation = Camera.main.transform.rotation;
+		Vector3 eulerAngles = transform.localRotation.eulerAngles;
 		eulerAngles.x = 0f;
-		base.transform.localRotation = Quaternion.Euler(eulerAngles);
+		transform.localRotation = Quaternion.Euler(eulerAngles);
 	}
 }

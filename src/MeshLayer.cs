@@ -7,6 +7,6 @@ public class MeshLayer : MonoBehaviour
 	private void Update()
 	{
 		// Applied every frame, so a changed layer value takes effect while running.
-		base.gameObject.GetComponent<MeshRenderer>().sortingOrder = layer;
+		GetComponent<MeshRenderer>().sortingOrder = layer;
 	}
 }

@@ -107,7 +107,7 @@ public class ScrollButtonScript : MonoBehaviour {
 			SoundManager.Instance.MuteAllFXSound ();
 			if (!AnimatorIsPlaying ("StandBy")) {
 				animatorMenuC.SetTrigger ("StandBy");
-				base.Invoke ("StopAnimator", 0.2f);
+				Invoke ("StopAnimator", 0.2f);
 			} else {
 				StopAnimator ();
 			}
