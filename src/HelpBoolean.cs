@@ -23,7 +23,7 @@ public class HelpBoolean : MonoBehaviour
 
     public bool IsHelpStarted;
 
-	private int i;
+	private int nextHelpImage;
 
 	public RectTransform tHeartImage, tDiamondImage;
 
@@ -54,17 +54,17 @@ public class HelpBoolean : MonoBehaviour
 	{
 		if (_Right)
 		{
-            right_Img = imageHelpLevel[i];
+            right_Img = imageHelpLevel[nextHelpImage];
             right_Img_Line = right_Img.GetChild(0);
         }
 		else
 		{
 
-			left_Img = imageHelpLevel[i];
+			left_Img = imageHelpLevel[nextHelpImage];
 			left_Img_Line = left_Img.GetChild(0);
 		}
 
-		i++;
+		nextHelpImage++;
 	}
 
 		
@@ -165,9 +165,7 @@ public class HelpBoolean : MonoBehaviour
 	int GetCurrentPlayerIndex()
 	{
 		// Falls back to player 0 when no selection has been saved.
-		var lIndex = ObscuredPrefs.GetInt(GameKey.kprefSelectedPlayerNo, 0);
-
-		return lIndex;
+		return ObscuredPrefs.GetInt(GameKey.kprefSelectedPlayerNo, 0);
 	}
 
     }

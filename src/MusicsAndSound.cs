@@ -10,8 +10,7 @@ public class MusicsAndSound
 	public AudioClip MenuLoop;
 
     /// <summary>
-    /// Array fields presumably let one variant be picked per play. The shown code does not choose
-    /// between them.
+    /// Array fields hold one clip per character; SoundManager picks by the selected player index.
     /// </summary>
     public AudioClip[] LevelFinish;
     public AudioClip[] FallingFX;

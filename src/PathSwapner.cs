@@ -464,9 +464,7 @@ public class PathSwapner : MonoBehaviour
 
     public void SpwanGiftOnLoad()
     {
-        GameObject g = Instantiate(PathController.Instance.giftPref, new Vector3(0, 0, 1000000), Quaternion.identity);
-
-        giftReference = g;
+        giftReference = Instantiate(PathController.Instance.giftPref, new Vector3(0, 0, 1000000), Quaternion.identity);
     }
 
     public GameObject GiftReference()

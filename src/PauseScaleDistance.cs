@@ -1,9 +1,9 @@
 using UnityEngine;
 public class PauseScaleDistance : MonoBehaviour {
     void Update() {
-        var cameraPosition = Camera.main.orthographicSize / 18.88f;
+        var zoom = Camera.main.orthographicSize / 18.88f;
         // Depth varies inversely with orthographic size; 18.88 gives about 2.8.
-        var z = 2.799999f / cameraPosition;
+        var z = 2.799999f / zoom;
         transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, -z);
     }
 }

@@ -161,13 +161,12 @@ public class RotationAngleForMovingCubes : MonoBehaviour
 	/// </summary>
 	public void GetNextAngle(bool isCWD/*Is Clock Wise Direction*/, bool isWithAniation){
 		if(kState == KineticState.Movable || kState == KineticState.Static){
-			float temAngle = currentAngle;
 			float rotAngle = 0;
 			if(isCWD){
-				currentAngle = temAngle - 90;
+				currentAngle -= 90;
 				rotAngle = -90;
 			}else{
-				currentAngle = temAngle + 90;
+				currentAngle += 90;
 				rotAngle = 90;
 			}
 			if(isWithAniation){
@@ -212,8 +211,7 @@ public class RotationAngleForMovingCubes : MonoBehaviour
 
 	public void SetRandomAngle(){
 		if(kState == KineticState.Movable || kState == KineticState.Static){
-			int randAngle = UnityEngine.Random.Range (0,4);
-			SetStartingAngle(randAngle);
+			SetStartingAngle(Random.Range(0, angles.Length));
 		}
 	}
 
@@ -225,12 +223,12 @@ public class RotationAngleForMovingCubes : MonoBehaviour
 		if(kState == KineticState.Movable){
 			SetAsAlwaysMovableKinaticsCube(_preferAngle);	
 		} else {
-			int randomMovable = UnityEngine.Random.Range (0, 2);
+			int randomMovable = Random.Range (0, 2);
 			if(randomMovable == 1){
 				SetKineticState(KineticState.Movable);
 				SetMovableMaterial();
 				AddInMovableArrayFromMovableCube();
-				SetStartingAngle(UnityEngine.Random.Range (0, angles.Length));
+				SetStartingAngle(Random.Range (0, angles.Length));
 			} else {
 				SetKineticState(KineticState.Static);
 				SetStaticMaterial();
@@ -254,7 +252,7 @@ public class RotationAngleForMovingCubes : MonoBehaviour
 	/// _preferAngle is not used; the angle is always random.
 	/// </summary>
 	public void SetAsAlwaysMovableKinaticsCube(float _preferAngle){
-		SetStartingAngle(UnityEngine.Random.Range (0, angles.Length));
+		SetStartingAngle(Random.Range (0, angles.Length));
 	}
 
 	//movable cube specific functions
@@ -284,15 +282,13 @@ public class RotationAngleForMovingCubes : MonoBehaviour
 	}
 
 	private void SetMovableMaterial(){
-		Material mtrl = PathController.Instance.movableMaterial;
 		// sharedMaterial swaps the shared asset, so all cubes using it stay on the same material
 		// instance.
-		cubeRenderer.sharedMaterial = mtrl;
+		cubeRenderer.sharedMaterial = PathController.Instance.movableMaterial;
 	}
 
 	private void SetStaticMaterial(){
-		Material mtrl = PathController.Instance.staticMaterial;
-		cubeRenderer.sharedMaterial = mtrl;
+		cubeRenderer.sharedMaterial = PathController.Instance.staticMaterial;
 	}
 
 	public void FilltheCubeAndRemoveFromArray(){
@@ -602,7 +598,7 @@ public class RotationAngleForMovingCubes : MonoBehaviour
 		}
 
 		// If no tile qualifies, finalList is empty and indexing it throws.
-		int randomIndex = UnityEngine.Random.Range(0, finalList.Count);
+		int randomIndex = Random.Range(0, finalList.Count);
 		finalResult = finalList[randomIndex];
 
 		foreach (RotationAngleForMovingCubes obj in PathSwapner.Instance.listCuebWithBomb)
@@ -693,7 +689,7 @@ public class RotationAngleForMovingCubes : MonoBehaviour
 					case BonusLevelType.BonusLevelMix:
 						// Diamonds come up 5 times in 7 and hearts 2 times in 7, unless the
 						// player's bonus lives are full; then a diamond is placed instead.
-						int rand = UnityEngine.Random.Range(0, 7);
+						int rand = Random.Range(0, 7);
 						switch (rand)
 						{
 							case 0:

@@ -52,8 +52,7 @@ public class SoundManager : MonoBehaviour
     /// </summary>
     int GetCurrentPlayerIndex()
     {
-        int currentPlayerNo = ObscuredPrefs.GetInt (GameKey.kprefSelectedPlayerNo);
-        return currentPlayerNo;
+        return ObscuredPrefs.GetInt (GameKey.kprefSelectedPlayerNo);
     }
 
     /// <summary>
